@@ -688,7 +688,7 @@ namespace AldaTix
 		/// Wraps the native list of available types and builds one CTypeNet per entry when
 		/// constructed.
 		/// </summary>
-		public class CAvailTypesNet
+		public partial class CAvailTypesNet
 		{
 			public unsafe CMCLayout.CAvailTypes* m_avail;
 
@@ -699,10 +699,10 @@ namespace AldaTix
 				m_avail = avail;
 				int num = 0;
 				byte* types = (byte*)avail + 4;
-				// The native type list sits at byte offset 4 as a begin/end pointer pair. The byte
-				// distance shifted right by 2 gives the element count on 4-byte pointers, so 12
-				// bytes gives 3 types. This layout therefore matches a 32-bit process.
-				CTypeNet[] array = new CTypeNet[(*(int*)(types + 4) - *(int*)types) >> 2];
+				// The native type list sits at byte offset 4 as a begin/end pair of pointer-sized
+				// values. The element count is their distance in pointers, in a 32-bit as in a 64-bit
+				// process.
+				CTypeNet[] array = new CTypeNet[*(CMCLayout.CType***)(types + sizeof(void*)) - *(CMCLayout.CType***)types];
 				m_types = array;
 				if (0 < array.Length)
 				{
@@ -753,7 +753,7 @@ namespace AldaTix
 				get
 				{
 					byte* types = (byte*)m_avail + 4;
-					var result = (*(int*)(types + 4) - *(int*)types) >> 2;
+					var result = (int)(*(CMCLayout.CType***)(types + sizeof(void*)) - *(CMCLayout.CType***)types);
 					GC.KeepAlive(this);
 					return result;
 				}

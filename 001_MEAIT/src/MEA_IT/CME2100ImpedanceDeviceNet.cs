@@ -10,7 +10,7 @@ namespace MEA_IT
     class CME2100ImpedanceDeviceNet : CMeaImpedanceDeviceNet
     {
         #region Fields
-        private readonly CMeaDeviceNet mDevice = new CMeaDeviceNet(BranelorBusTypeEnumNet.BRANELOR_USB_BUS);
+        private readonly CMeaDeviceNet mDevice = new CMeaDeviceNet(BranelorBusTypeEnumNet.BRANELOR_BUS_USB);
         private readonly CStg200xDownloadNet mWriter = new CStg200xDownloadNet();
         private uint mChannels = 32;
         private ushort[] mSamples = new ushort[53 + 14];

@@ -311,11 +311,11 @@ namespace MEA_IT
 				}
 				nchannels = 1 << channels;
 	
-				MeaLayout.InitLayoutIfNeeded(AldaTix.MeaSourceTypeNet.MC_SOURCE_AFE, (uint)nchannels,60,4,0);
+				MeaLayout.InitLayoutIfNeeded(AldaTix.MeaSourceTypeNet.MeaLayout, (uint)nchannels,60,4,0);
 				MEAControl.layout = MeaLayout;
 				
 				int dx, dy;
-				MeaLayout.GetMaxDisplayExtend(0, AldaTix.MeaSubTypeNet.MC_BINARY_SUB_TYPE_ALL_ON, out dx, out dy);
+				MeaLayout.GetMaxDisplayExtend(0, AldaTix.MeaSubTypeNet.ElectrodeChannels, out dx, out dy);
                 MEAControl.SetGridLayout(dx, dy);
 				int max = 0;
 				for (int channeltoadd = 0; channeltoadd < nchannels; channeltoadd++)
@@ -457,9 +457,9 @@ namespace MEA_IT
 			IniFileSection	Sec_from_Ini		= IniFile["Settings"];
 			
 			m_exportpath		= Sec_from_Ini.GetString("ExportPath", "");
-			m_exportdirection	= (ExportFile.eDirection)Sec_from_Ini.GetInt("ExportDirection", (int)ExportFile.eDirection.xxUxx);
+			m_exportdirection	= (ExportFile.eDirection)Sec_from_Ini.GetInt("ExportDirection", (int)ExportFile.eDirection.horizontal);
 			m_exportvalues		= (ExportFile.eValue)Sec_from_Ini.GetInt("ExportValues", (int)ExportFile.eValue.impedance);
-			m_exportpattern		= (ExportFile.ePattern)Sec_from_Ini.GetInt("ExportPattern", (int)ExportFile.ePattern.plain);
+			m_exportpattern		= (ExportFile.ePattern)Sec_from_Ini.GetInt("ExportPattern", (int)ExportFile.ePattern.one);
 		}
 
 		private void SaveToPrivateIniFile()

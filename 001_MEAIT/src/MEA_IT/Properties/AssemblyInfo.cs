@@ -1,0 +1,15 @@
+using System.Reflection;
+using System.Runtime.InteropServices;
+
+[assembly: AssemblyTitle("MEA-IT")]
+[assembly: AssemblyDescription("Impedance test of microelectrode arrays")]
+[assembly: AssemblyCompany("Example Instruments")]
+[assembly: AssemblyProduct("MEA-IT")]
+[assembly: AssemblyCopyright("Copyright © Example Instruments")]
+[assembly: ComVisible(false)]
+[assembly: AssemblyVersion("1.1.0.0")]
+[assembly: AssemblyFileVersion("1.1.0.0")]
+
+namespace MEA_IT.Properties
+{
+}
