@@ -153,8 +153,15 @@ namespace Branelor.Usb
 					return;
 				present = now;
 				OnDeviceArrivalRemoval handler = now ? arrival : removal;
-				if (handler != null && FilePath != null)
-					handler(new CBranelorUsbListEntryNet(FilePath));
+				try
+				{
+					if (handler != null && FilePath != null)
+						handler(new CBranelorUsbListEntryNet(FilePath));
+				}
+				catch (InvalidOperationException)
+				{
+					// The window that listened is gone.
+				}
 			}, null, 300, 300);
 		}
 	}

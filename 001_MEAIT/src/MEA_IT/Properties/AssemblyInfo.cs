@@ -1,4 +1,5 @@
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
 [assembly: AssemblyTitle("MEA-IT")]
@@ -7,6 +8,7 @@ using System.Runtime.InteropServices;
 [assembly: AssemblyProduct("MEA-IT")]
 [assembly: AssemblyCopyright("Copyright © Example Instruments")]
 [assembly: ComVisible(false)]
+[assembly: InternalsVisibleTo("MEA_IT.Tests")]
 [assembly: AssemblyVersion("1.1.0.0")]
 [assembly: AssemblyFileVersion("1.1.0.0")]
 
