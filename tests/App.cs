@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -97,6 +98,28 @@ namespace MEA_IT.Tests
 					}
 			};
 			timer.Start();
+		}
+
+		/// <summary>
+		/// Answers every message box from now on with OK; the list collects their texts.
+		/// </summary>
+		public static List<string> AnswerMessages()
+		{
+			List<string> texts = new List<string>();
+			Timer timer = new Timer { Interval = 50 };
+			timer.Tick += delegate
+			{
+				foreach (Form form in new ArrayList(Application.OpenForms))
+					if (form.Visible && form.GetType().Name == "MessageBoxForm" && form.DialogResult == DialogResult.None)
+					{
+						foreach (FieldInfo field in form.GetType().GetFields(Any))
+							if (field.FieldType == typeof(string))
+								texts.Add((string)field.GetValue(form));
+						form.DialogResult = DialogResult.OK;
+					}
+			};
+			timer.Start();
+			return texts;
 		}
 
 		public static void AnswerMessage(string caption, DialogResult result)
