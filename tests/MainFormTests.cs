@@ -22,12 +22,15 @@ namespace MEA_IT.Tests
 			return double.Parse(text.Split(' ')[0].TrimEnd('°'));
 		}
 
-		static void AssertListMatchesDevice(ListView list, int deselected)
+		/// <summary>
+		/// A measurement lists hwid + 1 as ID, a loaded one the hwid.
+		/// </summary>
+		static void AssertListMatchesDevice(ListView list, int deselected, int idOfHwid0)
 		{
 			Assert.Equal(60, list.Items.Count);
 			foreach (ListViewItem item in list.Items)
 			{
-				int hwid = int.Parse(item.SubItems[0].Text) - (list.Items[0].SubItems[0].Text == "0" ? 0 : 1);
+				int hwid = int.Parse(item.SubItems[0].Text) - idOfHwid0;
 				if (hwid == deselected)
 					continue;
 				// MEA60 electrodes are measured on device channel 119 - hwid.
@@ -59,7 +62,7 @@ namespace MEA_IT.Tests
 			App.AnswerMea("Chip-1");
 			App.Call(form, "btMeasure_Click", null, EventArgs.Empty);
 			ListView list = App.Get<ListView>(form, "lvSortedResults");
-			AssertListMatchesDevice(list, 5);
+			AssertListMatchesDevice(list, 5, 1);
 			Assert.Equal("N/A", list.Items.Cast<ListViewItem>().Single(i => i.SubItems[0].Text == "6").SubItems[2].Text);
 
 			// Closing asks before an unsaved measurement is discarded.
@@ -75,7 +78,7 @@ namespace MEA_IT.Tests
 			App.AnswerMea("Chip-1");
 			App.Call(form, "btLoad_Click", null, EventArgs.Empty);
 			Assert.Equal("Chip-1", App.Get<TextBox>(form, "tbMea_ID").Text);
-			AssertListMatchesDevice(list, 5);
+			AssertListMatchesDevice(list, 5, 0);
 			form.Dispose();
 		}
 
@@ -164,6 +167,34 @@ namespace MEA_IT.Tests
 			string[] lines = File.ReadAllLines(device);
 			Assert.Contains("Register 0xDA14: 0x00060000", lines);
 			Assert.Contains("Register 0xDA1C: 0x03E81E46", lines);
+			form.Dispose();
+		}
+
+		[Fact]
+		public void LoadedMeasurementIsComparedWithTheFirstOrLastBefore()
+		{
+			string database = App.NewDatabase();
+			App.Device(null);
+			MeaDb db = new MeaDb();
+			db.SetPath(database);
+			db.AddNewMea("Old", "MEA60", false, DateTime.Today);
+			foreach (double kohm in new[] { 100, 50, 60 })
+				db.GetEntry("Old").SaveNewMeasurement(DateTime.Now.AddDays(kohm - 200), Enumerable.Range(0, 60).Select(i => new ImpedanceValue(kohm * 1000, 40, 1000)).ToArray(), "");
+			MainForm form = App.Start();
+			App.AnswerMea("Old");
+			App.Call(form, "btLoad_Click", null, EventArgs.Empty);
+			PanelMEAControl grid = App.Get<PanelMEAControl>(form, "MEAControl");
+			PlotHeartbeat plot = App.Get<Dictionary<int, PlotHeartbeat>>(grid, "plots")[0];
+			Assert.Equal("60", plot.Label);
+
+			App.Get<RadioButton>(form, "rbLast").Checked = true;
+			Assert.Equal("50", plot.SideLabel);
+			// +20 % lies inside the comparison's good range of -25 %..25 %.
+			Assert.Equal(Color.Lime.ToArgb(), App.Get<Dictionary<int, Color>>(grid, "colors")[0].ToArgb());
+			App.Get<RadioButton>(form, "rbFirst").Checked = true;
+			Assert.Equal("100", plot.SideLabel);
+			// -40 % lies 0.6 of the way from -25 % to -50 %: hue 120 - 0.6 * 120.
+			Assert.Equal(48, App.Get<Dictionary<int, Color>>(grid, "colors")[0].GetHue(), 0);
 			form.Dispose();
 		}
 

@@ -115,48 +115,44 @@ namespace LanveLix.MEA {
             ShowSelection(e.ChID);
         }
 
-        private void ShowSelection(int id) {
+        private void WithPlot(int id, System.Action<PlotHeartbeat> change) {
             PlotHeartbeat plot;
             if (plots.TryGetValue(id, out plot))
-                plot.SelectPanel(DeSelectedElectrodes.Contains(id), Color.DarkGray, colors[id]);
+                change(plot);
+        }
+
+        private void ShowSelection(int id) {
+            WithPlot(id, plot => plot.SelectPanel(DeSelectedElectrodes.Contains(id), Color.DarkGray, colors[id]));
         }
 
         public void SetLabel(int id, string label) {
-            PlotHeartbeat plot;
-            if (plots.TryGetValue(id, out plot))
-                plot.Label = label;
+            WithPlot(id, plot => plot.Label = label);
         }
 
         public void SetSideLabel(int id, string label) {
-            PlotHeartbeat plot;
-            if (plots.TryGetValue(id, out plot))
-                plot.SideLabel = label;
+            WithPlot(id, plot => plot.SideLabel = label);
         }
 
         public void SetBackgroundText(int id, string text) {
-            PlotHeartbeat plot;
-            if (plots.TryGetValue(id, out plot))
-                plot.BackgroundText = text;
+            WithPlot(id, plot => plot.BackgroundText = text);
         }
 
         /// <summary>
         /// The channel's colour: its border, and its circle while it is not selected.
         /// </summary>
         public void SetColor(int id, Color color) {
-            PlotHeartbeat plot;
-            if (plots.TryGetValue(id, out plot)) {
+            WithPlot(id, plot => {
                 colors[id] = color;
                 plot.SetBorderLine(true, color, 2);
                 ShowSelection(id);
-            }
+            });
         }
 
         public void SetBackgroundTextColor(int id, Color color) {
-            PlotHeartbeat plot;
-            if (plots.TryGetValue(id, out plot)) {
+            WithPlot(id, plot => {
                 plot.BackgroundTextColor = color;
                 plot.Invalidate();
-            }
+            });
         }
 
         public void SelectAll() {
