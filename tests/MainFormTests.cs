@@ -198,6 +198,39 @@ namespace MEA_IT.Tests
 			form.Dispose();
 		}
 
+		internal static IEnumerable<Control> All(Control parent)
+		{
+			return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+		}
+
+		[Fact]
+		public void ExportWritesTheMeasurementsOfTheMea()
+		{
+			App.NewDatabase();
+			App.Device(Mea60);
+			MainForm form = App.Start();
+			App.AnswerMea("Chip-E");
+			App.Call(form, "btMeasure_Click", null, EventArgs.Empty);
+			string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".txt");
+			// Export offers to save the measurement first; then the file dialog takes the name.
+			App.Answer(f => f.Text == "Recent Measurement", f =>
+			{
+				f.DialogResult = DialogResult.Yes;
+				App.Answer(d => d.Text == "Save As", d =>
+				{
+					All(d).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+					All(d).OfType<Button>().First(b => b.Text.Replace("&", "") == "Save").PerformClick();
+				});
+			});
+			App.Call(form, "btExport_Click", null, EventArgs.Empty);
+			string[] lines = File.ReadAllLines(file, System.Text.Encoding.GetEncoding(1252));
+			Assert.Equal(4, lines.Length);
+			Assert.Equal(62, lines[3].Split('\t').Length);
+			Assert.InRange(double.Parse(lines[3].Split('\t')[1]), 790000, 810000);
+			Assert.Equal("12", lines[1].Split('\t')[1]);
+			form.Dispose();
+		}
+
 		[Fact]
 		public void FirmwareIsUpdatedOnConnectAndShownInAbout()
 		{
