@@ -101,14 +101,16 @@ namespace MEA_IT.Tests
 		}
 
 		/// <summary>
-		/// Answers every message box from now on with OK; the list collects their texts.
+		/// Answers every message box with OK while the window lives; the list collects their texts.
 		/// </summary>
-		public static List<string> AnswerMessages()
+		public static List<string> AnswerMessages(Form window)
 		{
 			List<string> texts = new List<string>();
 			Timer timer = new Timer { Interval = 50 };
 			timer.Tick += delegate
 			{
+				if (window.IsDisposed)
+					timer.Dispose();
 				foreach (Form form in new ArrayList(Application.OpenForms))
 					if (form.Visible && form.GetType().Name == "MessageBoxForm" && form.DialogResult == DialogResult.None)
 					{

@@ -34,7 +34,7 @@ namespace MEA_IT.Tests
 			MainForm form = App.Start();
 			App.AnswerMea("Chip-S");
 			App.Call(form, "btMeasure_Click", null, EventArgs.Empty);
-			List<string> messages = App.AnswerMessages();
+			List<string> messages = App.AnswerMessages(form);
 			SaveToSql(form);
 			SaveToSql(form);
 			server.Stop();
