@@ -26,6 +26,11 @@ namespace MEA_IT.Tests
 			return (T)o.GetType().GetField(field, Any).GetValue(o);
 		}
 
+		/// <summary>
+		/// The test's build output, where the program's data files are copied too.
+		/// </summary>
+		public static readonly string OutputDir = Path.GetDirectoryName(new Uri(typeof(App).Assembly.CodeBase).LocalPath);
+
 		public static void Set(object o, string field, object value)
 		{
 			o.GetType().GetField(field, Any).SetValue(o, value);
@@ -39,7 +44,7 @@ namespace MEA_IT.Tests
 		public static string NewDatabase(string settings = "")
 		{
 			string exeDir = Path.GetDirectoryName(Application.ExecutablePath);
-			string dataDir = Path.GetDirectoryName(new Uri(typeof(App).Assembly.CodeBase).LocalPath);
+			string dataDir = OutputDir;
 			foreach (string file in Directory.GetFiles(dataDir, "*", SearchOption.AllDirectories))
 			{
 				string relative = file.Substring(dataDir.Length + 1);

@@ -93,8 +93,7 @@ namespace MEA_IT.Tests
 			string dir = NewFolder();
 			File.WriteAllLines(Path.Combine(dir, "ImpedanceRanges.txt"), new[] { "Mea-IT Impedance Ranges", "Version: 1", "Table:", "No\tName", "1\tMEA60\t0\t1.5\t2\t3\t4", "2\tbad row", "3\tOutliers\t0\t-1\t-0.5\t0.5\t1" });
 			CMC_LayoutNet layout = new CMC_LayoutNet();
-			string exeDir = Path.GetDirectoryName(new Uri(typeof(RuleTests).Assembly.CodeBase).LocalPath);
-			layout.GetMeaConfig().GetAvail().LoadAvail(Path.Combine(exeDir, "MeaLayouts"));
+			layout.GetMeaConfig().GetAvail().LoadAvail(Path.Combine(App.OutputDir, "MeaLayouts"));
 			ImpedanceRanges ranges = new ImpedanceRanges(dir, layout);
 			Assert.Equal(2 + 12, ranges.Count);
 			Assert.Equal(new[] { 0, 1.5, 2, 3, 4 }, new[] { ranges["MEA60"].InternalReference, ranges["MEA60"].LowBad, ranges["MEA60"].LowGood, ranges["MEA60"].HighGood, ranges["MEA60"].HighBad });

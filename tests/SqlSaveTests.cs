@@ -25,9 +25,8 @@ namespace MEA_IT.Tests
 		[Fact]
 		public void SaveToSqlWritesRowsWithTheNextMessIdOrSaysItCannotConnect()
 		{
-			string exeDir = Path.GetDirectoryName(new Uri(typeof(SqlSaveTests).Assembly.CodeBase).LocalPath);
 			string database = Path.GetTempFileName();
-			TdsServer server = new TdsServer(0, database, Path.Combine(exeDir, "tbImpedanz.sql"));
+			TdsServer server = new TdsServer(0, database, Path.Combine(App.OutputDir, "tbImpedanz.sql"));
 			server.Start();
 			App.NewDatabase("SqlDataSource=127.0.0.1," + server.Port + "\nSqlInitialCatalog=MeaIt\nSqlUserId=mea\nSqlPassword=secret\n");
 			App.Device("SerialNumber: 1234", "AdapterCode: 0x0001", "Channel: 60-119 150000 40");

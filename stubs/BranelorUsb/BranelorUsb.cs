@@ -233,6 +233,13 @@ namespace Branelor.Usb
 			DeviceFile.Set(DevicePath, key, value);
 		}
 
+		/// <summary>Field 1 (serial number) or 2 (firmware version) of a part's line
+		/// "Destination: DEST SERIAL VERSION"; null where the device has no such part.</summary>
+		internal string Destination(CFirmwareDestinationNet destination, int field)
+		{
+			return DeviceFile.All(DevicePath, "Destination").Select(l => l.Split(' ')).Where(v => v[0] == destination.ToString()).Select(v => v[field]).FirstOrDefault();
+		}
+
 		public string GetSerialNumber()
 		{
 			return Get("SerialNumber", "");
@@ -390,7 +397,7 @@ namespace Branelor.Usb
 	{
 		public string GetDestinationSerialNumber(CFirmwareDestinationNet destination)
 		{
-			return DeviceFile.All(DevicePath, "Destination").Select(l => l.Split(' ')).Where(v => v[0] == destination.ToString()).Select(v => v[1]).DefaultIfEmpty("").First();
+			return Destination(destination, 1) ?? "";
 		}
 	}
 
@@ -513,7 +520,7 @@ namespace Branelor.Usb
 
 		public uint GetFirmwareVersion(CFirmwareDestinationNet destination)
 		{
-			string version = DeviceFile.All(DevicePath, "Destination").Select(l => l.Split(' ')).Where(v => v[0] == destination.ToString()).Select(v => v[2]).FirstOrDefault();
+			string version = Destination(destination, 2);
 			if (version == null)
 				throw new CUsbExceptionNet("No such destination");
 			return DeviceFile.Number(version);
