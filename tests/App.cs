@@ -78,6 +78,16 @@ namespace MEA_IT.Tests
 			return path;
 		}
 
+		/// <summary>
+		/// Moves the device file away after 150 ms, while a run goes on: the device is unplugged.
+		/// </summary>
+		public static void UnplugSoon(string device)
+		{
+			Timer remove = new Timer { Interval = 150 };
+			remove.Tick += delegate { remove.Stop(); File.Move(device, device + ".away"); };
+			remove.Start();
+		}
+
 		public static MainForm Start()
 		{
 			MainForm form = new MainForm();

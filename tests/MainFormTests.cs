@@ -102,9 +102,7 @@ namespace MEA_IT.Tests
 			string device = App.Device(Mea60);
 			MainForm form = App.Start();
 			App.AnswerMea("Chip-2");
-			Timer remove = new Timer { Interval = 150 };
-			remove.Tick += delegate { remove.Stop(); File.Move(device, device + ".away"); };
-			remove.Start();
+			App.UnplugSoon(device);
 			App.Call(form, "btMeasure_Click", null, EventArgs.Empty);
 			Assert.Equal("Measurement canceled", App.Get<ToolStripStatusLabel>(form, "toolStripStatusLabel").Text);
 
@@ -115,6 +113,23 @@ namespace MEA_IT.Tests
 			for (int i = 0; i < 40 && serial.Text == "No Connection"; i++) { System.Threading.Thread.Sleep(50); Application.DoEvents(); }
 			Assert.StartsWith("S/N: 1234", serial.Text);
 			form.Dispose();
+		}
+
+		[Fact]
+		public void RemovingTheDeviceDuringTheFirstMuxPlateCancelsTheRun()
+		{
+			App.NewDatabase();
+			string device = App.Device("SerialNumber: MW2", "AdapterCode: 0x0301", "PlateType: PLATE_TYPE_24W700_4X288_FMA", "PlateClamp: PLATE_CLAMP_CLOSED", "Channel: 0-287 100000 45");
+			MainForm form = App.Start();
+			App.AnswerMea("Plate-2");
+			App.UnplugSoon(device);
+			App.Call(form, "btMeasure_Click", null, EventArgs.Empty);
+			Assert.Equal("Measurement canceled", App.Get<ToolStripStatusLabel>(form, "toolStripStatusLabel").Text);
+			Assert.EndsWith("(1/4)", App.Get<Label>(form, "lbSerialNumber").Text);
+			List<string> messages = App.AnswerMessages(form);
+			form.Close();
+			Assert.True(form.IsDisposed);
+			Assert.Empty(messages);
 		}
 
 		[Fact]

@@ -1445,6 +1445,8 @@ namespace MEA_IT
 							}
 						}
 					} // for (int testval ...
+					if (m_canceled)
+						break;
 				} // for (int Multiplex...
 				
 				if (m_canceled)
