@@ -48,6 +48,14 @@ namespace MEA_IT.Tests
 			Assert.Equal("No Connection", App.Get<Label>(form, "lbSerialNumber").Text);
 			Assert.False(App.Get<Button>(form, "btMeasure").Enabled);
 			Assert.Equal(60, App.Get<PanelMEAControl>(form, "MEAControl").Controls.Count);
+
+			// Without ImpedanceRanges.txt the program says so and starts with the default ranges.
+			File.Delete(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "ImpedanceRanges.txt"));
+			List<string> messages = App.AnswerMessages(form);
+			MainForm without = App.Start();
+			Assert.Contains("ImpedanceRanges.txt not found.", messages);
+			Assert.True(without.Visible);
+			without.Dispose();
 			form.Dispose();
 		}
 
@@ -136,7 +144,7 @@ namespace MEA_IT.Tests
 		public void MultiplexedMultiwellPlateIsMeasuredAsFourPlates()
 		{
 			App.NewDatabase();
-			App.Device("SerialNumber: MW1", "AdapterCode: 0x0301", "Firmware: 1.2.0", "PlateType: PLATE_TYPE_24W700_4X288_FMA", "PlateClamp: PLATE_CLAMP_OPEN",
+			string device = App.Device("SerialNumber: MW1", "AdapterCode: 0x0301", "Firmware: 1.2.0", "PlateType: PLATE_TYPE_24W700_4X288_FMA", "PlateClamp: PLATE_CLAMP_OPEN",
 				"Channel: 0-287 100000 45 0", "Channel: 0-287 200000 45 1", "Channel: 0-287 300000 45 2", "Channel: 0-287 400000 45 3");
 			MainForm form = App.Start();
 			Assert.Equal("S/N: MW1 (for Multiwell-ICC) MUX plate", App.Get<Label>(form, "lbSerialNumber").Text);
@@ -154,6 +162,15 @@ namespace MEA_IT.Tests
 			List<ImpedanceValue> impedances = App.Get<List<ImpedanceValue>>(form, "Impedances");
 			for (int plate = 0; plate < 4; plate++)
 				Assert.InRange(impedances[plate * 288 + 3].impedance, (plate + 1) * 97000, (plate + 1) * 103000);
+			// The rows for the SQL database hold every plate, the first one's too.
+			Assert.Contains(App.Get<List<KeyValuePair<string, double>>>(form, "SQL_Database"), row => row.Value > 97 && row.Value < 103);
+
+			// A plate that is not multiplexed, put in next, is measured once.
+			File.WriteAllLines(device, new[] { "SerialNumber: MW1", "AdapterCode: 0x0301", "Firmware: 1.2.0", "PlateType: PLATE_TYPE_NONE", "PlateClamp: PLATE_CLAMP_CLOSED", "Channel: 0-287 100000 45" });
+			App.AnswerMessage("Existing Measurement", DialogResult.Yes);
+			App.AnswerMea("Plate-1");
+			App.Call(form, "btMeasure_Click", null, EventArgs.Empty);
+			Assert.Equal(288, App.Get<List<ImpedanceValue>>(form, "Impedances").Count);
 			form.Dispose();
 		}
 
@@ -161,15 +178,15 @@ namespace MEA_IT.Tests
 		public void Me2100MeasuresThroughItsAcquisitionOnTheChosenScuAndHeadstage()
 		{
 			App.NewDatabase();
-			string device = App.Device("SerialNumber: 2100A", "AdapterCode: 0x0400", "Firmware: 1.2.0", "Destination: DEST_SCU 5001 0x00010002",
-				"Destination: DEST_SCU2 5002 0x00010002", "Destination: DEST_HS21 7001 0x00020003", "Destination: DEST_HS23 7003 0x00020003",
+			string device = App.Device("SerialNumber: 2100A", "AdapterCode: 0x0400", "Firmware: 1.2.0",
+				"Destination: DEST_SCU2 5002 0x00010002", "Destination: DEST_HS23 7003 0x00020003",
 				"Channel: 31 250000 30", "Channel: 0-30 600000 60");
 			MainForm form = App.Start();
+			// The first SCU and the first headstage found are chosen for the device.
 			ComboBox scu = App.Get<ComboBox>(form, "comboBox2"), headstage = App.Get<ComboBox>(form, "comboBox1");
-			Assert.Equal(new object[] { "1: 5001 (v1.2)", "2: 5002 (v1.2)" }, scu.Items.Cast<object>());
-			scu.SelectedIndex = 1;
-			Assert.Equal("1: 7001  (v2.3)", headstage.Items[0]);
-			headstage.SelectedIndex = 2;
+			Assert.Equal(new object[] { "not found", "2: 5002 (v1.2)" }, scu.Items.Cast<object>());
+			Assert.Equal(1, scu.SelectedIndex);
+			Assert.Equal("3: 7003  (v2.3)", headstage.SelectedItem);
 			PanelMEAControl grid = App.Get<PanelMEAControl>(form, "MEAControl");
 			grid.SelectAll();
 			grid.DeSelectedElectrodes.Remove(0);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Windows.Forms;
 using AldaTix;
 using Branelor.ToolsSrc;
@@ -91,7 +92,7 @@ namespace MEA_IT.Tests
 		public void ImpedanceRangesFromFileWithDefaultsAndDeepClone()
 		{
 			string dir = NewFolder();
-			File.WriteAllLines(Path.Combine(dir, "ImpedanceRanges.txt"), new[] { "Mea-IT Impedance Ranges", "Version: 1", "Table:", "No\tName", "1\tMEA60\t0\t1.5\t2\t3\t4", "2\tbad row", "3\tOutliers\t0\t-1\t-0.5\t0.5\t1" });
+			File.WriteAllLines(Path.Combine(dir, "ImpedanceRanges.txt"), new[] { "Mea-IT Impedance Ranges ", "Version: 1", "Table: ", "No\tName", "1\tMEA60\t0\t1.5\t2\t3\t4", "2\tbad row", "3\tOutliers\t0\t-1\t-0.5\t0.5\t1" });
 			CMC_LayoutNet layout = new CMC_LayoutNet();
 			layout.GetMeaConfig().GetAvail().LoadAvail(Path.Combine(App.OutputDir, "MeaLayouts"));
 			ImpedanceRanges ranges = new ImpedanceRanges(dir, layout);
@@ -103,23 +104,38 @@ namespace MEA_IT.Tests
 			clone["MEA60"].LowBad = 9;
 			Assert.Equal(1.5, ranges["MEA60"].LowBad);
 			Assert.Equal(10, ranges["unknown"].LowBad);
+			File.WriteAllText(Path.Combine(dir, "ImpedanceRanges.txt"), "");
+			Assert.Equal(layout.GetMeaConfig().GetAvail().Length, new ImpedanceRanges(dir, layout).Count);
 		}
 
 		[Fact]
 		public void IniFileReadsWritesIncludesAndEscapes()
 		{
 			string path = Path.Combine(NewFolder(), "x.ini");
-			File.WriteAllText(path, "; comment\n[Base]\nA=1\nB=2\nC=3\n\n[Range X]\n*Include=Base\nB=5\nC=\n");
+			File.WriteAllText(path, "; comment\n[Base]\nA=1\nB=2\nC=3\nE=a;b\n\n[Range X]\n*Include=Base\nB=5\nC=\n");
 			IniFileHandler ini = new IniFileHandler(path);
 			Assert.Equal(new[] { 1, 5 }, new[] { ini["range x"].GetInt("A", 0), ini["Range X"].GetInt("B", 0) });
 			Assert.False(ini["Range X"].HasKey("C"));
 			Assert.Equal(2.5, ini["Base"].GetDouble("missing", 2.5));
+			Assert.Equal("a;b", ini["Base"].GetString("E", ""));
+			Assert.Null(ini["Base"].GetString("missing", null));
 			ini["New"].SetString("Text", "two\nlines\\");
+			ini["New"].SetString("Dir", @"C:\new\reports");
 			ini["New"].SetDouble("D", 0.25);
 			ini.Save();
 			IniFileHandler again = new IniFileHandler(path);
 			Assert.Equal("two\nlines\\", again["New"].GetString("Text", ""));
+			Assert.Equal(@"C:\new\reports", again["New"].GetString("Dir", ""));
 			Assert.Equal(0.25, again["New"].GetDouble("D", 0));
+
+			// A plain file name is saved in the current folder; a handler's encoding is kept.
+			string cwd = Environment.CurrentDirectory;
+			Environment.CurrentDirectory = Path.GetDirectoryName(path);
+			IniFileHandler latin = new IniFileHandler(path, Encoding.GetEncoding(1252));
+			latin["New"].SetString("Name", "Müller");
+			latin.Save("plain.ini");
+			Environment.CurrentDirectory = cwd;
+			Assert.Equal("Müller", new IniFileHandler(Path.Combine(Path.GetDirectoryName(path), "plain.ini"), Encoding.GetEncoding(1252))["New"].GetString("Name", ""));
 		}
 
 		[Fact]

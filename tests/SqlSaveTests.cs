@@ -55,6 +55,15 @@ namespace MEA_IT.Tests
 			App.Set(form, "m_sqlDataSource", "127.0.0.1," + port);
 			SaveToSql(form);
 			Assert.Contains(messages, m => m != null && m.StartsWith("Cannot connect to SQL database!"));
+
+			// Saved settings hold the password encrypted, and the next start reads it back.
+			App.Call(form, "SaveToIniFile");
+			string ini = File.ReadAllText(Branelor.ToolsSrc.Paths.GetCommonApplicationDataIniFileName());
+			Assert.DoesNotContain("secret", ini);
+			Assert.Contains("SqlPasswordProtected=", ini);
+			form.Dispose();
+			form = App.Start();
+			Assert.Equal("secret", App.Get<string>(form, "m_sqlPassword"));
 			form.Dispose();
 		}
 	}

@@ -96,7 +96,8 @@ namespace AldaTix
 	}
 
 	/// <summary>
-	/// Wraps the pointer returned by TimeStampCopy for the given native time stamp.
+	/// Wraps the pointer returned by TimeStampCopy for the given native time stamp; Dispose frees
+	/// that copy.
 	/// </summary>
 	public unsafe class CMC_TimeStampNet : IDisposable
 	{
@@ -110,6 +111,8 @@ namespace AldaTix
 
 		private void Destroy()
 		{
+			Native.delete((void*)m_timestamp, (uint)sizeof(CMCSATimeStamp));
+			GC.KeepAlive(this);
 		}
 
 		/// <summary>

@@ -82,6 +82,10 @@ namespace DalmeVel
                         small = big;
                         big = i;
                     }
+                    else if (i != big && val[i] > val[small])
+                    {
+                        small = i;
+                    }
                 }
                 // Relative error; e.g. best 1.0 and worst 1.00000001 give 2*1e-8/2.00000001, just
                 // under rTol. Both values zero counts as converged.
@@ -199,8 +203,15 @@ namespace DalmeVel
                     val[big] = val_ref;
                 }
             }
-            // stop indexes the best vertex from the last ranking pass; after a break it is
-            // current, after running out of iterations it may be stale by one step.
+            // After running out of iterations the last step may have changed the vertices, so the
+            // best one is looked up again.
+            for (i = 0; i < function.GetN() + 1; i++)
+            {
+                if (val[i] < val[stop])
+                {
+                    stop = i;
+                }
+            }
             for (j = 0; j < function.GetN(); j++)
             {
                 values[j] = point[stop][j];

@@ -46,7 +46,9 @@ namespace MEA_IT
             int startOffset = GetNextZeroWithPositiveSlopeOffset(0);
             int endOffset = GetNextZeroWithPositiveSlopeOffset(startOffset);
             endOffset = startOffset + 50;
-            if (endOffset > startOffset)
+            // A period that would run past the block, when the reference shows no rising zero in
+            // time, is not averaged.
+            if (endOffset <= mRawData[1].Length)
             {
                 // analyze measured data
                 mSamples = new ushort[endOffset - startOffset];

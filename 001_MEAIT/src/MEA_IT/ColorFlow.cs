@@ -174,6 +174,7 @@ namespace MEA_IT
                                 ValuesChanged(this, new EventArgs());
                             }
                         }
+                        cd.Dispose();
                     }
                 }
                 else
@@ -253,6 +254,7 @@ namespace MEA_IT
                                 ValuesChanged(this, new EventArgs());
                             }
                         }
+                        cold.Dispose();
                     }
 
                 }
@@ -279,13 +281,14 @@ namespace MEA_IT
             int cw = this.ClientSize.Width;
             for (int i = 0; i < cw; i++)
             {
-                // In a solid region the pen is replaced only at the region's first column and
-                // reused for the rest. Columns left of cw/16 use the LowBadColor pen created
-                // above.
+                // In a solid region the pen is replaced (and the old one released) only at the
+                // region's first column and reused for the rest. Columns left of cw/16 use the
+                // LowBadColor pen created above.
                 if (i >= 15 * cw / 16)
                 {
                     if ((i) == 15 * cw / 16)
                     {
+                        p.Dispose();
                         p = new Pen(HighBadColor);
                     }
                 }
@@ -293,6 +296,7 @@ namespace MEA_IT
                 {
                     // The blend fraction runs from 0 at the region start towards 1 six columns
                     // later. With cw = 160, i = 90..149 gives (i - 90) / 60.
+                    p.Dispose();
                     p = new Pen(HSLColor.MixColor(GoodColor, HighBadColor, ((i - 9 * cw / 16) * 16.0f / cw / 6.0f)));
                     p.Width = 1;
                 }
@@ -300,16 +304,19 @@ namespace MEA_IT
                 {
                     if ((i) == 7 * cw / 16)
                     {
+                        p.Dispose();
                         p = new Pen(GoodColor);
                     }
                 }
                 else if (i >= cw / 16)
                 {
+                    p.Dispose();
                     p = new Pen(HSLColor.MixColor(LowBadColor, GoodColor, ((i - cw / 16) * 16.0f / cw / 6.0f)));
                     p.Width = 1;
                 }
                 e.Graphics.DrawLine(p, new Point(i, 0), new Point(i, this.ClientSize.Height / 2));
             }
+            p.Dispose();
             p = new Pen(SystemColors.ControlText);
             p.Width = 1;
             e.Graphics.DrawLine(p, new Point(cw / 16, this.ClientSize.Height / 2 + 1), new Point(cw / 16, 5 * this.ClientSize.Height / 8));
@@ -371,6 +378,8 @@ namespace MEA_IT
                 x -= ts.Width / 2;
             }
             e.Graphics.DrawString(GetString(HighBadRange), f, b, x, y);
+            b.Dispose();
+            p.Dispose();
         }
     }
 }

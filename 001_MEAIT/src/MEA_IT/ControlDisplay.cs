@@ -120,6 +120,9 @@ namespace MEA_IT
                 }
                 Font font = new Font(fontFamily, 12, FontStyle.Regular, GraphicsUnit.Pixel);
                 e.Graphics.DrawString(ValueLabels[plot], font, drawBrush, (PointF)pp);
+                font.Dispose();
+                drawBrush.Dispose();
+                fontFamily.Dispose();
                 plot++;
             }
             foreach (double[] dd in Curves)
@@ -138,7 +141,13 @@ namespace MEA_IT
                 SolidBrush drawBrush = new SolidBrush(Color.Black);
                 Point pp = new Point(20, 5);
                 e.Graphics.DrawString("value range: " + min.ToString() + ".." + max.ToString(), font, drawBrush, (PointF)pp);
+                font.Dispose();
+                drawBrush.Dispose();
             }
+            penWhite.Dispose();
+            pred.Dispose();
+            pgreen.Dispose();
+            pblue.Dispose();
         }
         #region Windows Form Designer generated code
         /// <summary>

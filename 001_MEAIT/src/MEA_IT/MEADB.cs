@@ -21,9 +21,9 @@ namespace MEA_IT {
          DirectoryInfo[] sub_Directories = directory.GetDirectories();
          foreach (DirectoryInfo sub_directory in sub_Directories) {
             MeaDbEntry entry = GetEntryFromPath(sub_directory.FullName);
-            // A folder whose entry has a null Name is skipped; duplicate Names across folders make
-            // Add throw.
-            if (entry.Name != null) {
+            // A folder whose entry has no Name, e.g. one without Mea.ini, is skipped; duplicate
+            // Names across folders make Add throw.
+            if (!string.IsNullOrEmpty(entry.Name)) {
                PathFromMea.Add(entry.Name, sub_directory.FullName);
             }
          }

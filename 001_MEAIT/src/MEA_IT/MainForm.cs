@@ -10,6 +10,7 @@ using System.Data.SqlClient;
 
 using System.Runtime.InteropServices;
 using System.IO;
+using System.Security.Cryptography;
 
 using Branelor.Usb;
 using Branelor.UsbUpdateNetDll;
@@ -45,7 +46,8 @@ namespace MEA_IT
 
 		private CMC_LayoutNet MeaLayout;
 
-		private ImpedanceRanges Ranges;
+		// Without ImpedanceRanges.txt no range is stored and every layout gets the defaults.
+		private ImpedanceRanges Ranges = new ImpedanceRanges();
 		private string sSelectedLayout;
 		private bool bInternalReference;
 		private DateTime MeasureTime;
@@ -391,6 +393,17 @@ namespace MEA_IT
 			m_sqlInitialCatalog	= Sec_from_Ini.GetString("SqlInitialCatalog", "");
 			m_sqlUserId = Sec_from_Ini.GetString("SqlUserId", "");
 			m_sqlPassword = Sec_from_Ini.GetString("SqlPassword", "");
+			// The program stores the password encrypted for this machine; a plain SqlPassword
+			// written by hand is taken first and stored encrypted on the next save.
+			if (!Sec_from_Ini.HasKey("SqlPassword") && Sec_from_Ini.HasKey("SqlPasswordProtected"))
+			{
+				try
+				{
+					m_sqlPassword = Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(Sec_from_Ini.GetString("SqlPasswordProtected", "")), null, DataProtectionScope.LocalMachine));
+				}
+				catch
+				{ /* encrypted on another machine: the password is entered again in Preferences */ }
+			}
 
 			Sec_from_Ini = IniFile["Colors"];
 			colorFlow.LowBadColor	= Color.FromArgb(Sec_from_Ini.GetInt("LowBad", colorFlow.LowBadColor.ToArgb()));
@@ -425,7 +438,8 @@ namespace MEA_IT
 				Sec_to_Ini.SetString("SqlDataSource", m_sqlDataSource);
 				Sec_to_Ini.SetString("SqlInitialCatalog", m_sqlInitialCatalog);
 				Sec_to_Ini.SetString("SqlUserId", m_sqlUserId);
-				Sec_to_Ini.SetString("SqlPassword", m_sqlPassword);
+				Sec_to_Ini.SetString("SqlPasswordProtected", Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(m_sqlPassword), null, DataProtectionScope.LocalMachine)));
+				Sec_to_Ini.Remove("SqlPassword");
 			}
 
 			Sec_to_Ini	= IniFile["Colors"];
@@ -700,6 +714,9 @@ namespace MEA_IT
 				
 				// set special Multichanneldevice implementation for ME2100 Devices
 				impedancedevice = new CME2100ImpedanceDeviceNet(usblist.GetUsbListEntry(0));
+				// The new device takes the SCU and headstage that were preselected above.
+				(impedancedevice as CME2100ImpedanceDeviceNet).ScuIndexOnInterfaceBoard = (ushort) comboBox2.SelectedIndex;
+				(impedancedevice as CME2100ImpedanceDeviceNet).HeadstageIndex = (ushort) comboBox1.SelectedIndex;
 				impedancedevice.Connect(usblist.GetUsbListEntry(0), DeviceInterfaceTypeNet.BRANELOR_USB_BULK_INTERFACE);
 			}
 			else
@@ -777,10 +794,9 @@ namespace MEA_IT
 			comboBox1.Items.Add(HSD + " " + HSDV);
 
 			int i = 0;
-			// The first headstage entry whose text is exactly "not found" is skipped. Entries
-			// always carry a trailing space plus version, so this test only matches when both
-			// parts are empty.
-			while ((i < comboBox1.Items.Count) && ((string)comboBox1.Items[i] == "not found"))
+			// Headstage entries that start with "not found" are skipped, whatever version text
+			// follows, so the first headstage found is selected.
+			while ((i < comboBox1.Items.Count) && ((string)comboBox1.Items[i]).StartsWith("not found"))
 				i++;
 
 			if (i < comboBox1.Items.Count)
@@ -1085,6 +1101,7 @@ namespace MEA_IT
 				tbSampleDate.Text = "";
 				tbLvComment.Text = "";
 				lvSortedResults.Items.Clear();
+				mMultiplexPlateCount = 1;
 				if ((Adaptercode & 0xFF00) == MEA_TYPE_MULTIWELL_ICC)
 				{
 					if (deviceList.Count > 0 && mdev.Connect(deviceList.GetUsbListEntry(0), DeviceInterfaceTypeNet.BRANELOR_USB_HID_INTERFACE) == 0)
@@ -1096,9 +1113,8 @@ namespace MEA_IT
 							case MultiwellPlateTypeEnumNet.PLATE_TYPE_24W700_4X288_FMA:
 							case MultiwellPlateTypeEnumNet.PLATE_TYPE_24W700_4X288_FMB:
 							case MultiwellPlateTypeEnumNet.PLATE_TYPE_96W700:
-								// Only here is mMultiplexPlateCount set to 4. Nothing in this
-								// method resets it to 1, so the value persists for later runs on
-								// non-MUX plates.
+								// Only here is mMultiplexPlateCount set to 4; every run starts
+								// with 1.
 								mMultiplexPlateCount = 4;
 								serialTitle = lbSerialNumber.Text;
 								nchannels = 288;  // 4 x 24 electrodes per well and 12 wells
@@ -1107,12 +1123,12 @@ namespace MEA_IT
 					}
 				}
 
+				// The SQL list is cleared once, so it keeps the rows of every multiplex plate.
+				SQL_Database.Clear();
+
 				// Multiplex loop
 				for (uint MultiplexPlate = 0; MultiplexPlate < mMultiplexPlateCount; MultiplexPlate++)
 				{
-					// The SQL list is cleared at the start of every multiplex plate.
-					SQL_Database.Clear();
-
 					if (mMultiplexPlateCount > 1)
 					{
 						mdev.SetPlateMux(MultiplexPlate);
@@ -1405,9 +1421,8 @@ namespace MEA_IT
 														rstring,
 														cstring
 													 }));
-									// SQL rows keep only named electrodes, in kOhm. SQL_Database
-									// is cleared per multiplex plate, so after the loop only the
-									// last plate's rows remain for saveToSQL.
+									// SQL rows keep only named electrodes, in kOhm, of every
+									// multiplex plate for saveToSQL.
 									SQL_Database.Add(new KeyValuePair<string, double>(name, r / 1000.0));
 								}
 								MEAControl.SetLabel((int) (288 * MultiplexPlate + testval), impedanceString);

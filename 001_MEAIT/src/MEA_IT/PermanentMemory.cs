@@ -43,9 +43,9 @@ namespace MEA_IT
         {
             StreamReader sr = new StreamReader(Path.Combine(pathname, "ImpedanceRanges.txt"));
             string line = sr.ReadLine();
-            line.Trim();
-            // The first line must equal this header exactly; otherwise nothing from the file is
-            // used and only defaults are added.
+            line = line?.Trim();
+            // The first line, trimmed, must equal this header; otherwise, or in an empty file,
+            // nothing from the file is used and only defaults are added.
             if (line == "Mea-IT Impedance Ranges")
             {
 
@@ -57,7 +57,7 @@ namespace MEA_IT
                     {
                         break;
                     }
-                    line.Trim();
+                    line = line.Trim();
                     if (line.Length > "Version: ".Length && line.Substring(0, "Version: ".Length) == "Version: ")
                     {
                         version = int.Parse(line.Substring("Version: ".Length));
@@ -85,7 +85,7 @@ namespace MEA_IT
                             {
                                 break;
                             }
-                            line.Trim();
+                            line = line.Trim();
                             string[] field = line.Split('\t');
                             // A row has 7 tab-separated fields: field 0 is ignored, then come
                             // name, internal reference, and the limits LowBad, LowGood, HighGood,

@@ -495,6 +495,7 @@ namespace MEA_IT
 				tbDatabasePath.Filename		= folderBrowser.SelectedPath;
 				btApply.Enabled				= true;
 			}
+			folderBrowser.Dispose();
 		}
 
 		private void radioButtonDirection_Click(object sender, EventArgs e)

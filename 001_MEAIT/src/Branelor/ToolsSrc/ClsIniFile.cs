@@ -112,9 +112,9 @@ namespace Branelor.ToolsSrc {
 
         /// <summary>
         /// Removes comment lines starting with ';' and collapses runs of blank lines into a single
-        /// '\n', so the split that follows only gets content lines.
+        /// '\n', so the split that follows only gets content lines. A ';' inside a value stays.
         /// </summary>
-        readonly Regex regRemoveEmptyAndCommentLines = new Regex(@"(\s*;.*\r?\n)+|\r?\n(\s*\r?\n)*", RegexOptions.Multiline | RegexOptions.Compiled);
+        readonly Regex regRemoveEmptyAndCommentLines = new Regex(@"(^\s*;.*\r?\n)+|\r?\n(\s*\r?\n)*", RegexOptions.Multiline | RegexOptions.Compiled);
         /// <summary>
         /// Each line is a section "[name]", a "key=value" pair split at the first '=', or a "#name"
         /// hierarchy marker that tags the keys after it.
@@ -225,7 +225,7 @@ namespace Branelor.ToolsSrc {
         public void Save(string fileName, Encoding encoding)
         {
             // creates all directories in path if they don't exist
-            Directory.CreateDirectory(Path.GetDirectoryName(fileName));
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(fileName)));
             // FileMode.Create truncates an existing file, so the whole file is rewritten from
             // data.
             using (var fs = new FileStream(fileName, FileMode.Create, FileAccess.ReadWrite, FileShare.None))
@@ -241,7 +241,7 @@ namespace Branelor.ToolsSrc {
         }
 
         /// <summary>
-        /// Saves the file data into a writable stream as UTF8 without byte order mark
+        /// Saves the file data into a writable stream in the given encoding
         /// </summary>
         /// <param name="stream"></param>
         /// <param name="encoding"></param>
@@ -251,10 +251,9 @@ namespace Branelor.ToolsSrc {
             if (encoding == null)
                 throw new ArgumentNullException("encoding");
 
-            // The output is always UTF-8 without a byte order mark, whatever encoding was passed
-            // in. The encoding argument is only checked for null. Disposing the writer also closes
-            // the stream passed in.
-            using (var sw = new StreamWriter(stream, new UTF8Encoding(false))) {
+            // The output is written in the encoding passed in, UTF-8 without a byte order mark.
+            // Disposing the writer also closes the stream passed in.
+            using (var sw = new StreamWriter(stream, encoding is UTF8Encoding ? new UTF8Encoding(false) : encoding)) {
                 bool first_write = true;
                 foreach (var section in data) {
                     // Keys that appear before any section header belong to the section with the
@@ -541,13 +540,10 @@ namespace Branelor.ToolsSrc {
         }
 
         string UnescapeString(string value) {
-            // The replacements run in a fixed order, so a stored "\\n" does not come back as
-            // exactly the original text.
-            value = value.Replace(@"\\", "\\");
-            value = value.Replace(@"\n", "\n");
-            value = value.Replace(@"\r", "\r");
-
-            return value;
+            // One pass from the left, so a stored "\\n" comes back as exactly the original text.
+            if (value == null)
+                return null;
+            return Regex.Replace(value, @"\\[\\nr]", m => m.Value == @"\n" ? "\n" : m.Value == @"\r" ? "\r" : "\\");
         }
 
         /// <summary>
@@ -603,7 +599,7 @@ namespace Branelor.ToolsSrc {
         /// <returns></returns>
         public string GetString(string key, string defaultValue) {
             // The default value is also passed through UnescapeString, so backslash sequences in
-            // it are converted too.
+            // it are converted too; a null default comes back as null.
             return UnescapeString(GetValue(key, defaultValue));
         }
 

@@ -74,9 +74,8 @@ namespace LanveLix.MEA {
         }
 
         protected override void OnMouseClick(MouseEventArgs e) {
-            // The event is raised without a null check, so a click throws if no handler has
-            // subscribed to EvtMouseClick.
-            EvtMouseClick(this, new MouseClickEventArgs(this.ID));
+            // Raised only when a handler has subscribed to EvtMouseClick.
+            EvtMouseClick?.Invoke(this, new MouseClickEventArgs(this.ID));
             base.OnMouseClick(e);
         }
 
@@ -89,6 +88,7 @@ namespace LanveLix.MEA {
         /// change shows only on the next repaint, because nothing here invalidates.
         /// </summary>
         public void SetBorderLine(bool visible, Color color, int width) {
+            borderPen?.Dispose();
             if (visible) {
                 borderPen = new Pen(color, width);
             } else {
@@ -212,8 +212,9 @@ namespace LanveLix.MEA {
                 if (Label.Length > 6) {
                     factor = 6.5f;
                 }
-                // A new Font is created on every paint, which replaces any font assigned through
-                // LabelFont.
+                // A new Font is created on every paint, which replaces and releases any font
+                // assigned through LabelFont.
+                labelFont.Dispose();
                 labelFont = new Font("Microsoft Sans Serif", Math.Min(Width, Height) / factor, FontStyle.Bold, GraphicsUnit.Pixel);
                 g.DrawString(Label, labelFont, Brushes.Black, labelRect, labelFormat);
             }
@@ -230,6 +231,7 @@ namespace LanveLix.MEA {
                 {
                     factor = 10.0f;
                 }
+                this.sidelabelFont.Dispose();
                 this.sidelabelFont = new Font("Microsoft Sans Serif", Math.Min(Width, Height) / factor, FontStyle.Regular, GraphicsUnit.Pixel);
                 g.DrawString(SideLabel, this.sidelabelFont, Brushes.Black, this.labelRect, this.sidelabelFormat);
             }

@@ -92,13 +92,15 @@ namespace LanveLix.MEA {
         protected override void OnPaint(PaintEventArgs e) {
             Graphics g = e.Graphics;
 
+            SolidBrush fill = new SolidBrush(Color.FromArgb(alphaBaseline, circleColor));
             if (drawCircle) {
                 // circleRect is only computed in OnSizeChanged, so the fill stays empty until the
                 // panel has been resized at least once.
-                g.FillEllipse(new SolidBrush(Color.FromArgb(alphaBaseline, circleColor)), circleRect);
+                g.FillEllipse(fill, circleRect);
             } else {
-                g.FillRectangle(new SolidBrush(Color.FromArgb(alphaBaseline, circleColor)), circleRect);
+                g.FillRectangle(fill, circleRect);
             }
+            fill.Dispose();
 
 
             // background text
@@ -109,7 +111,11 @@ namespace LanveLix.MEA {
                 // The text size shrinks with its length: the height is the circle height divided
                 // by (length/2 + 1). A 40 px circle with 4 characters gives 40/3, about 13 px.
                 Font f = new Font("Microsoft Sans Serif", circleRect.Height / (backgroundtext.Length / 2.0f + 1), FontStyle.Bold, GraphicsUnit.Pixel);
-                g.DrawString(backgroundtext, f, new SolidBrush(BackgroundTextColor), labelRect, sf);
+                SolidBrush brush = new SolidBrush(BackgroundTextColor);
+                g.DrawString(backgroundtext, f, brush, labelRect, sf);
+                brush.Dispose();
+                f.Dispose();
+                sf.Dispose();
             }
             // The base paint runs last so the labels and border are drawn over the fill and the
             // background text.
