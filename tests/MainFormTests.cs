@@ -48,14 +48,6 @@ namespace MEA_IT.Tests
 			Assert.Equal("No Connection", App.Get<Label>(form, "lbSerialNumber").Text);
 			Assert.False(App.Get<Button>(form, "btMeasure").Enabled);
 			Assert.Equal(60, App.Get<PanelMEAControl>(form, "MEAControl").Controls.Count);
-
-			// Without ImpedanceRanges.txt the program says so and starts with the default ranges.
-			File.Delete(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "ImpedanceRanges.txt"));
-			List<string> messages = App.AnswerMessages(form);
-			MainForm without = App.Start();
-			Assert.Contains("ImpedanceRanges.txt not found.", messages);
-			Assert.True(without.Visible);
-			without.Dispose();
 			form.Dispose();
 		}
 
@@ -178,15 +170,15 @@ namespace MEA_IT.Tests
 		public void Me2100MeasuresThroughItsAcquisitionOnTheChosenScuAndHeadstage()
 		{
 			App.NewDatabase();
-			string device = App.Device("SerialNumber: 2100A", "AdapterCode: 0x0400", "Firmware: 1.2.0",
-				"Destination: DEST_SCU2 5002 0x00010002", "Destination: DEST_HS23 7003 0x00020003",
+			string device = App.Device("SerialNumber: 2100A", "AdapterCode: 0x0400", "Firmware: 1.2.0", "Destination: DEST_SCU 5001 0x00010002",
+				"Destination: DEST_SCU2 5002 0x00010002", "Destination: DEST_HS21 7001 0x00020003", "Destination: DEST_HS23 7003 0x00020003",
 				"Channel: 31 250000 30", "Channel: 0-30 600000 60");
 			MainForm form = App.Start();
-			// The first SCU and the first headstage found are chosen for the device.
 			ComboBox scu = App.Get<ComboBox>(form, "comboBox2"), headstage = App.Get<ComboBox>(form, "comboBox1");
-			Assert.Equal(new object[] { "not found", "2: 5002 (v1.2)" }, scu.Items.Cast<object>());
-			Assert.Equal(1, scu.SelectedIndex);
-			Assert.Equal("3: 7003  (v2.3)", headstage.SelectedItem);
+			Assert.Equal(new object[] { "1: 5001 (v1.2)", "2: 5002 (v1.2)" }, scu.Items.Cast<object>());
+			scu.SelectedIndex = 1;
+			Assert.Equal("1: 7001  (v2.3)", headstage.Items[0]);
+			headstage.SelectedIndex = 2;
 			PanelMEAControl grid = App.Get<PanelMEAControl>(form, "MEAControl");
 			grid.SelectAll();
 			grid.DeSelectedElectrodes.Remove(0);

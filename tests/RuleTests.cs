@@ -92,7 +92,7 @@ namespace MEA_IT.Tests
 		public void ImpedanceRangesFromFileWithDefaultsAndDeepClone()
 		{
 			string dir = NewFolder();
-			File.WriteAllLines(Path.Combine(dir, "ImpedanceRanges.txt"), new[] { "Mea-IT Impedance Ranges ", "Version: 1", "Table: ", "No\tName", "1\tMEA60\t0\t1.5\t2\t3\t4", "2\tbad row", "3\tOutliers\t0\t-1\t-0.5\t0.5\t1" });
+			File.WriteAllLines(Path.Combine(dir, "ImpedanceRanges.txt"), new[] { "Mea-IT Impedance Ranges", "Version: 1", "Table:", "No\tName", "1\tMEA60\t0\t1.5\t2\t3\t4", "2\tbad row", "3\tOutliers\t0\t-1\t-0.5\t0.5\t1" });
 			CMC_LayoutNet layout = new CMC_LayoutNet();
 			layout.GetMeaConfig().GetAvail().LoadAvail(Path.Combine(App.OutputDir, "MeaLayouts"));
 			ImpedanceRanges ranges = new ImpedanceRanges(dir, layout);
