@@ -186,9 +186,13 @@ namespace MEA_IT
 					InitDevice.DoFirmwareUpdate(false);
 				}
 			}
-			catch
+			catch (CUsbExceptionNet)
 			{
 				MessageBox.Show("There is no device connected!", "No Device", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+			}
+			catch (Exception ex)
+			{
+				MessageBox.Show(ex.Message, "Firmware Update", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 			}
 		}
 		#region Events
@@ -1463,6 +1467,7 @@ namespace MEA_IT
 					if (m_canceled)
 						break;
 				} // for (int Multiplex...
+				mdev.Disconnect();
 				
 				if (m_canceled)
 				{
@@ -1952,10 +1957,11 @@ namespace MEA_IT
 				ExportFile ef = new ExportFile(m_exportdirection, m_exportvalues, m_exportpattern);
 				List<List<string>> export = ef.CreateExportList(names, dts, impvals, comments);
 				
+				StreamWriter exportstream = null;
 				try
 				{
 					// Export is tab-separated, one line per list, in code page 1252.
-					StreamWriter exportstream = new StreamWriter(savefiledialog.FileName, false, System.Text.Encoding.GetEncoding(1252));
+					exportstream = new StreamWriter(savefiledialog.FileName, false, System.Text.Encoding.GetEncoding(1252));
 					foreach(List<string> line in export)
 					{
 						for (int c = 0; c < line.Count; c++)
@@ -1970,6 +1976,13 @@ namespace MEA_IT
 				}
 				catch (Exception ex)
 				{
+					// The file is released; disposing a writer that failed can raise the same error again.
+					try
+					{
+						exportstream?.Dispose();
+					}
+					catch
+					{ }
 					MessageBox.Show(ex.Message);
 				}
 			}
