@@ -27,9 +27,9 @@ namespace AldaTix
 	{
 		public unsafe CMCSAChunk* m_chunk;
 
-		public unsafe CMC_ChunkNet(CMCSAChunk* chunck)
+		public unsafe CMC_ChunkNet(CMCSAChunk* chunk)
 		{
-			m_chunk = chunck;
+			m_chunk = chunk;
 		}
 
 		/// <summary>
@@ -39,8 +39,7 @@ namespace AldaTix
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool IsNull()
 		{
-			byte b = (byte)((m_chunk != null) ? 1 : 0);
-			return (byte)((b == 0) ? 1u : 0u) != 0;
+			return m_chunk == null;
 		}
 
 		public unsafe CMC_TimeStampNet GetTimeStampFrom()
@@ -70,28 +69,20 @@ namespace AldaTix
 			// defined at the top of this file. The native buffer holds length << 1 bytes, two per
 			// short, so 1000 samples need 2000 bytes.
 			var length = data.GetLength(0);
-			var result = Native.ChunkGetSize(m_chunk);
+			var size = Native.ChunkGetSize(m_chunk);
 			GC.KeepAlive(this);
-			var flag = length == result;
-			Debug.Assert((byte)(flag ? 1u : 0u) != 0);
+			Debug.Assert(length == size);
 			// The native side fills a native buffer first. It is then copied element by element
 			// into the managed array and freed before returning, so the managed array never needs
 			// pinning.
 			var pointer = (short*)Native.NewArray((uint)(length << 1));
-			var result2 = Native.ChunkReadData(m_chunk, pointer);
-			var num = 0;
-			if (0 < length)
-			{
-				do
-				{
-					data[num] = *(short*)((byte*)pointer + num * 2);
-					num++;
-				} while (num < length);
-			}
-			Native.DeleteArray((void*)pointer);
+			var result = Native.ChunkReadData(m_chunk, pointer);
+			for (int i = 0; i < length; i++)
+				data[i] = pointer[i];
+			Native.DeleteArray(pointer);
 			GC.KeepAlive(this);
 			// Returns the native read result, not the number of elements copied.
-			return result2;
+			return result;
 		}
 	}
 
@@ -111,7 +102,7 @@ namespace AldaTix
 
 		private void Destroy()
 		{
-			Native.delete((void*)m_timestamp, (uint)sizeof(CMCSATimeStamp));
+			Native.delete(m_timestamp, (uint)sizeof(CMCSATimeStamp));
 			GC.KeepAlive(this);
 		}
 
@@ -146,9 +137,9 @@ namespace AldaTix
 		{
 		}
 
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0)
+			if (disposing)
 			{
 				Destroy();
 			}
@@ -305,8 +296,7 @@ namespace AldaTix
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool IsNull()
 		{
-			byte b = (byte)((m_event != null) ? 1 : 0);
-			return (byte)((b == 0) ? 1u : 0u) != 0;
+			return m_event == null;
 		}
 
 		public unsafe int GetCount()
@@ -349,24 +339,16 @@ namespace AldaTix
 			// Same contract as ChunkReadData: the array length must equal GetCount(). The native
 			// buffer is length * 2 bytes and is freed after the copy.
 			var length = data.GetLength(0);
-			var result = Native.SpikeGetCount((CMCSAEvtSpike*)m_event);
+			var count = Native.SpikeGetCount((CMCSAEvtSpike*)m_event);
 			GC.KeepAlive(this);
-			var flag = length == result;
-			Debug.Assert((byte)(flag ? 1u : 0u) != 0);
+			Debug.Assert(length == count);
 			var pointer = (short*)Native.NewArray((uint)(length << 1));
-			var result2 = Native.SpikeGetADDataArray((CMCSAEvtSpike*)m_event, pointer);
-			var num = 0;
-			if (0 < length)
-			{
-				do
-				{
-					data[num] = *(short*)((byte*)pointer + num * 2);
-					num++;
-				} while (num < length);
-			}
-			Native.DeleteArray((void*)pointer);
+			var result = Native.SpikeGetADDataArray((CMCSAEvtSpike*)m_event, pointer);
+			for (int i = 0; i < length; i++)
+				data[i] = pointer[i];
+			Native.DeleteArray(pointer);
 			GC.KeepAlive(this);
-			return result2;
+			return result;
 		}
 
 		public unsafe short GetADData(int iIndex)
@@ -402,8 +384,7 @@ namespace AldaTix
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool IsNull()
 		{
-			byte b = (byte)((m_event != null) ? 1 : 0);
-			return (byte)((b == 0) ? 1u : 0u) != 0;
+			return m_event == null;
 		}
 
 		public unsafe CMC_TimeStampNet GetTimeStamp()
@@ -549,26 +530,26 @@ namespace AldaTix
 		public unsafe CMC_LayoutNet()
 		{
 			var ptr = (CMCLayout*)Native.@new(136u);
-			bool flag = false;
+			bool constructed = false;
 			CMCLayout* result;
 			try
 			{
 				if (ptr != null)
 				{
 					result = Native.LayoutConstruct(ptr);
-					flag = true;
+					constructed = true;
 				}
 				else
 				{
 					result = null;
-					flag = true;
+					constructed = true;
 				}
 			}
 			finally
 			{
-				if (!flag)
+				if (!constructed)
 				{
-					Native.delete((void*)ptr, 136u);
+					Native.delete(ptr, 136u);
 				}
 			}
 			m_layout = result;
@@ -582,9 +563,9 @@ namespace AldaTix
 		/// <summary>
 		/// true means an explicit Dispose call; false means the finalizer path.
 		/// </summary>
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0)
+			if (disposing)
 			{
 				Destroy();
 			}
@@ -700,22 +681,16 @@ namespace AldaTix
 			public unsafe CAvailTypesNet(CMCLayout.CAvailTypes* avail)
 			{
 				m_avail = avail;
-				int num = 0;
 				byte* types = (byte*)avail + 4;
 				// The native type list sits at byte offset 4 as a begin/end pair of pointer-sized
 				// values. The element count is their distance in pointers, in a 32-bit as in a 64-bit
 				// process.
-				CTypeNet[] array = new CTypeNet[*(CMCLayout.CType***)(types + sizeof(void*)) - *(CMCLayout.CType***)types];
-				m_types = array;
-				if (0 < array.Length)
+				m_types = new CTypeNet[*(CMCLayout.CType***)(types + sizeof(void*)) - *(CMCLayout.CType***)types];
+				for (int i = 0; i < m_types.Length; i++)
 				{
-					do
-					{
-						// Each element is a pointer to a native CType, and each one is wrapped in
-						// its own CTypeNet.
-						m_types[num] = new CTypeNet((*(CMCLayout.CType***)types)[num]);
-						num++;
-					} while (num < m_types.Length);
+					// Each element is a pointer to a native CType, and each one is wrapped in
+					// its own CTypeNet.
+					m_types[i] = new CTypeNet((*(CMCLayout.CType***)types)[i]);
 				}
 				GC.KeepAlive(this);
 			}
@@ -725,10 +700,8 @@ namespace AldaTix
 				// The native call needs an ANSI copy of the string. The copy is allocated on the
 				// unmanaged heap and freed right after the call returns.
 				IntPtr intPtr = Marshal.StringToHGlobalAnsi(type);
-				var pointer = (sbyte*)((void*)intPtr);
-				var result = Native.AvailTypesGetAvailTypeIndex(m_avail, pointer);
-				IntPtr intPtr2 = new IntPtr((void*)pointer);
-				Marshal.FreeHGlobal(intPtr2);
+				var result = Native.AvailTypesGetAvailTypeIndex(m_avail, (sbyte*)(void*)intPtr);
+				Marshal.FreeHGlobal(intPtr);
 				GC.KeepAlive(this);
 				return result;
 			}
@@ -872,26 +845,26 @@ namespace AldaTix
 		public unsafe CValneToFileNet()
 		{
 			var ptr = (CMCSAStreamFile*)Native.@new(904u);
-			bool flag = false;
+			bool constructed = false;
 			CMCSAStreamFile* result;
 			try
 			{
 				if (ptr != null)
 				{
 					result = Native.StreamFileConstruct(ptr);
-					flag = true;
+					constructed = true;
 				}
 				else
 				{
 					result = null;
-					flag = true;
+					constructed = true;
 				}
 			}
 			finally
 			{
-				if (!flag)
+				if (!constructed)
 				{
-					Native.delete((void*)ptr, 904u);
+					Native.delete(ptr, 904u);
 				}
 			}
 			m_streamfile = result;
@@ -900,27 +873,14 @@ namespace AldaTix
 
 		public unsafe FileOpenResultNet OpenFile(string szFileName)
 		{
-			CStringTransition cStringTransition = null;
 			int result;
 			// The ANSI file name buffer has to stay alive until StreamFileOpenFile returns, so it
 			// is disposed only after the call.
-			CStringTransition cStringTransition2 = new CStringTransition(szFileName);
-			bool flag = false;
-			try
+			using (CStringTransition fileName = new CStringTransition(szFileName))
 			{
-				cStringTransition = cStringTransition2;
-				result = (int)Native.StreamFileOpenFile(m_streamfile, cStringTransition.GetLPCTSTR());
+				result = (int)Native.StreamFileOpenFile(m_streamfile, fileName.GetLPCTSTR());
 				GC.KeepAlive(this);
-				flag = true;
 			}
-			finally
-			{
-				if (!flag)
-				{
-					cStringTransition.Dispose();
-				}
-			}
-			cStringTransition.Dispose();
 			// The native open result is passed through as its integer value, cast to the managed
 			// enum.
 			return (FileOpenResultNet)result;
@@ -988,9 +948,9 @@ namespace AldaTix
 		{
 		}
 
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0)
+			if (disposing)
 			{
 				Destroy();
 			}
@@ -1028,11 +988,9 @@ internal class CStringTransition : IDisposable
 	/// </summary>
 	private unsafe void Destroy()
 	{
-		sbyte* ptr = m_ptr;
-		if (ptr != null)
+		if (m_ptr != null)
 		{
-			IntPtr intPtr = new IntPtr((void*)ptr);
-			Marshal.FreeHGlobal(intPtr);
+			Marshal.FreeHGlobal(new IntPtr(m_ptr));
 		}
 	}
 
@@ -1044,8 +1002,7 @@ internal class CStringTransition : IDisposable
 	{
 		if (m_ptr == null)
 		{
-			IntPtr intPtr = Marshal.StringToHGlobalAnsi(m_str);
-			m_ptr = (sbyte*)((void*)intPtr);
+			m_ptr = (sbyte*)(void*)Marshal.StringToHGlobalAnsi(m_str);
 		}
 		return m_ptr;
 	}
@@ -1054,9 +1011,9 @@ internal class CStringTransition : IDisposable
 	{
 	}
 
-	protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+	protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 	{
-		if (A_0)
+		if (disposing)
 		{
 			Destroy();
 		}

@@ -8,7 +8,7 @@ namespace AldaTix
 		private unsafe void Destroy()
 		{
 			Native.LayoutDestruct(m_layout);
-			Native.delete((void*)m_layout, 136u);
+			Native.delete(m_layout, 136u);
 			GC.KeepAlive(this);
 		}
 
@@ -104,7 +104,7 @@ namespace AldaTix
 		private unsafe void Destroy()
 		{
 			Native.StreamFileDestruct(m_streamfile);
-			Native.delete((void*)m_streamfile, 904u);
+			Native.delete(m_streamfile, 904u);
 			GC.KeepAlive(this);
 		}
 	}
