@@ -1,8 +1,6 @@
 using System;
 
 namespace DalmeVel {
-    using System;
-
     internal class FitSinFunction : MinFunction {
 
         private double[] data = null;
@@ -35,7 +33,7 @@ namespace DalmeVel {
             if (n < 25)
                 return -1;
 
-            return Math.Sqrt((sum / (double)n));
+            return Math.Sqrt((sum / n));
         }
     }
 

@@ -32,14 +32,14 @@ namespace DalmeVel
 
 		public double Minimize()
 		{
-            int i, j, big, small, stop;
+            int i, j, worst, secondWorst, best;
             double error;
             double[][] point = new double[function.GetN() + 1][];
             double[] val = new double[function.GetN() + 1];
             double[] mean = new double[function.GetN()];
-            double[] ref_ = new double[function.GetN()];
-            double[] resp = new double[function.GetN()];
-            double[] resp2 = new double[function.GetN()];
+            double[] reflected = new double[function.GetN()];
+            double[] expanded = new double[function.GetN()];
+            double[] contracted = new double[function.GetN()];
             for (i = 0; i < function.GetN() + 1; i++)
             {
                 point[i] = new double[function.GetN()];
@@ -63,35 +63,35 @@ namespace DalmeVel
                 val[i] = function.Function(point[i]);
             }
             iterations = MaxIter;
-            stop = 0;
+            best = 0;
             for (int x = 0; x < MaxIter; x++)
             {
-                // big and small start at fixed indices, so this needs N >= 2 (three vertices) or
-                // val[big] reads past the end.
-                big = 2;
-                small = 1;
-                stop = 0;
+                // worst and secondWorst start at fixed indices, so this needs N >= 2 (three
+                // vertices) or val[worst] reads past the end.
+                worst = 2;
+                secondWorst = 1;
+                best = 0;
                 for (i = 0; i < function.GetN() + 1; i++)
                 {
-                    if (val[i] < val[stop])
+                    if (val[i] < val[best])
                     {
-                        stop = i;
+                        best = i;
                     }
-                    if (val[i] > val[big])
+                    if (val[i] > val[worst])
                     {
-                        small = big;
-                        big = i;
+                        secondWorst = worst;
+                        worst = i;
                     }
-                    else if (i != big && val[i] > val[small])
+                    else if (i != worst && val[i] > val[secondWorst])
                     {
-                        small = i;
+                        secondWorst = i;
                     }
                 }
                 // Relative error; e.g. best 1.0 and worst 1.00000001 give 2*1e-8/2.00000001, just
                 // under rTol. Both values zero counts as converged.
-                if (Math.Abs(val[big]) + Math.Abs(val[stop]) > 0)
+                if (Math.Abs(val[worst]) + Math.Abs(val[best]) > 0)
                 {
-                    error = 2 * Math.Abs(val[big] - val[stop]) / (Math.Abs(val[big]) + Math.Abs(val[stop]));
+                    error = 2 * Math.Abs(val[worst] - val[best]) / (Math.Abs(val[worst]) + Math.Abs(val[best]));
                 }
                 else
                 {
@@ -110,7 +110,7 @@ namespace DalmeVel
                 // N+1.
                 for (i = 0; i < function.GetN() + 1; i++)
                 {
-                    if (i != big)
+                    if (i != worst)
                     {
                         for (j = 0; j < function.GetN(); j++)
                         {
@@ -125,57 +125,57 @@ namespace DalmeVel
                 for (j = 0; j < function.GetN(); j++)
                 {
                     // Reflection of the worst vertex through the centroid.
-                    ref_[j] = 2 * mean[j] - 1 * point[big][j];
+                    reflected[j] = 2 * mean[j] - point[worst][j];
                 }
-                double val_ref = function.Function(ref_);
+                double val_reflected = function.Function(reflected);
                 // Reflected point is at least as good as the best: try expanding twice as far from
                 // the centroid (3*ref - 2*mean) and keep whichever is better.
-                if (val_ref <= val[stop])
+                if (val_reflected <= val[best])
                 {
                     for (j = 0; j < function.GetN(); j++)
                     {
-                        resp[j] = 3 * ref_[j] - 2 * mean[j];
+                        expanded[j] = 3 * reflected[j] - 2 * mean[j];
                     }
-                    double val_resp = function.Function(resp);
-                    if (val_resp < val[stop])
+                    double val_expanded = function.Function(expanded);
+                    if (val_expanded < val[best])
                     {
                         for (j = 0; j < function.GetN(); j++)
                         {
-                            point[big][j] = resp[j];
+                            point[worst][j] = expanded[j];
                         }
-                        val[big] = val_resp;
+                        val[worst] = val_expanded;
                     }
                     else
                     {
                         for (j = 0; j < function.GetN(); j++)
                         {
-                            point[big][j] = ref_[j];
+                            point[worst][j] = reflected[j];
                         }
-                        val[big] = val_ref;
+                        val[worst] = val_reflected;
                     }
                 }
-                else if (val_ref >= val[small])
+                else if (val_reflected >= val[secondWorst])
                 {
-                    if (val_ref < val[big])
+                    if (val_reflected < val[worst])
                     {
                         for (j = 0; j < function.GetN(); j++)
                         {
-                            point[big][j] = ref_[j];
+                            point[worst][j] = reflected[j];
                         }
-                        val[big] = val_ref;
+                        val[worst] = val_reflected;
                     }
                     for (j = 0; j < function.GetN(); j++)
                     {
-                        resp2[j] = 0.5 * point[big][j] + 0.5 * mean[j];
+                        contracted[j] = 0.5 * point[worst][j] + 0.5 * mean[j];
                     }
-                    double val_resp = function.Function(resp2);
-                    if (val_resp < val[big])
+                    double val_contracted = function.Function(contracted);
+                    if (val_contracted < val[worst])
                     {
                         for (j = 0; j < function.GetN(); j++)
                         {
-                            point[big][j] = resp2[j];
+                            point[worst][j] = contracted[j];
                         }
-                        val[big] = val_resp;
+                        val[worst] = val_contracted;
                     }
                     else
                     {
@@ -183,11 +183,11 @@ namespace DalmeVel
                         // re-evaluate each, costing N function calls.
                         for (i = 0; i < function.GetN() + 1; i++)
                         {
-                            if (i != stop)
+                            if (i != best)
                             {
                                 for (j = 0; j < function.GetN(); j++)
                                 {
-                                    point[i][j] = 0.5 * (point[i][j] + point[stop][j]);
+                                    point[i][j] = 0.5 * (point[i][j] + point[best][j]);
                                 }
                                 val[i] = function.Function(point[i]);
                             }
@@ -198,26 +198,26 @@ namespace DalmeVel
                 {
                     for (j = 0; j < function.GetN(); j++)
                     {
-                        point[big][j] = ref_[j];
+                        point[worst][j] = reflected[j];
                     }
-                    val[big] = val_ref;
+                    val[worst] = val_reflected;
                 }
             }
             // After running out of iterations the last step may have changed the vertices, so the
             // best one is looked up again.
             for (i = 0; i < function.GetN() + 1; i++)
             {
-                if (val[i] < val[stop])
+                if (val[i] < val[best])
                 {
-                    stop = i;
+                    best = i;
                 }
             }
             for (j = 0; j < function.GetN(); j++)
             {
-                values[j] = point[stop][j];
+                values[j] = point[best][j];
             }
 
-            return val[stop];
+            return val[best];
         }
     }
 }
