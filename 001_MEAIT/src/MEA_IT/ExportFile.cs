@@ -63,108 +63,108 @@ namespace MEA_IT
             // electrode in the order impedance, phase, R, C, then one trailing cell. The trailing
             // cell is empty in the first two header rows, "Comment" in the third, and the comment
             // text in data rows.
-            List<List<string>> dd = new List<List<string>>();
-            List<string> l = new List<string>(); 
-            dd.Add(l);
-             l.Add("ID");
+            List<List<string>> table = new List<List<string>>();
+            List<string> row = new List<string>(); 
+            table.Add(row);
+             row.Add("ID");
             for (int i = 0;i<Electrodes.Count;i++)
             {
                 if ((ExportValues& eValue.impedance)!= 0)
                 {
-                    l.Add((i+1).ToString());
+                    row.Add((i+1).ToString());
                 }
                 if ((ExportValues & eValue.phase) != 0)
                 {
-                    l.Add((i + 1).ToString());
+                    row.Add((i + 1).ToString());
                 }
                 if ((ExportValues & eValue.r) != 0)
                 {
-                    l.Add((i + 1).ToString());
+                    row.Add((i + 1).ToString());
                 }
                 if ((ExportValues & eValue.c) != 0)
                 {
-                    l.Add((i + 1).ToString());
+                    row.Add((i + 1).ToString());
                 }
             }
-            l.Add("");
-            l = new List<string>();
-            dd.Add(l);
-            l.Add("Electrode");
+            row.Add("");
+            row = new List<string>();
+            table.Add(row);
+            row.Add("Electrode");
             for (int i = 0; i < Electrodes.Count; i++)
             {
 
                 if ((ExportValues & eValue.impedance) != 0)
                 {
-                    l.Add(Electrodes[i]);
+                    row.Add(Electrodes[i]);
                 }
                 if ((ExportValues & eValue.phase) != 0)
                 {
-                    l.Add(Electrodes[i]);
+                    row.Add(Electrodes[i]);
                 }
                 if ((ExportValues & eValue.r) != 0)
                 {
-                    l.Add(Electrodes[i]);
+                    row.Add(Electrodes[i]);
                 }
                 if ((ExportValues & eValue.c) != 0)
                 {
-                    l.Add(Electrodes[i]);
+                    row.Add(Electrodes[i]);
                 }
      
             }
-            l.Add("");
-            l = new List<string>();
-            dd.Add(l);
-            l.Add("Date / Time");
+            row.Add("");
+            row = new List<string>();
+            table.Add(row);
+            row.Add("Date / Time");
             for (int i = 0; i < Electrodes.Count; i++)
             {
 
                 if ((ExportValues & eValue.impedance) != 0)
                 {
-                    l.Add("Impedance [Ohm]");
+                    row.Add("Impedance [Ohm]");
                 }
                 if ((ExportValues & eValue.phase) != 0)
                 {
-                    l.Add("Phase [°]");
+                    row.Add("Phase [°]");
                 }
                 if ((ExportValues & eValue.r) != 0)
                 {
-                    l.Add("R [Ohm]");
+                    row.Add("R [Ohm]");
                 }
                 if ((ExportValues & eValue.c) != 0)
                 {
-                    l.Add("C [pF]");
+                    row.Add("C [pF]");
                 }
 
             }
-            l.Add("Comment");
+            row.Add("Comment");
             for (int i = 0; i < when.Count; i++)
             {
-                l = new List<string>();
-                dd.Add(l);
-                l.Add(when[i].ToString());
+                row = new List<string>();
+                table.Add(row);
+                row.Add(when[i].ToString());
                 // The number of cells follows values[i].Length, not Electrodes.Count; a data row
                 // lines up with the headers only when both are equal.
                 for (int j = 0; j < values[i].Length; j++)
                 {
                     if ((ExportValues & eValue.impedance) != 0)
                     {
-                        l.Add(values[i][j].impedance.ToString("0"));
+                        row.Add(values[i][j].impedance.ToString("0"));
                     }
                     if ((ExportValues & eValue.phase) != 0)
                     {
                         // "#.0" drops a leading zero, so 0 prints as .0 and 0.5 as .5.
-                        l.Add(values[i][j].phase.ToString("#.0"));
+                        row.Add(values[i][j].phase.ToString("#.0"));
                     }
                     if ((ExportValues & eValue.r) != 0)
                     {
-                        l.Add(values[i][j].r.ToString("0"));
+                        row.Add(values[i][j].r.ToString("0"));
                     }
                     if ((ExportValues & eValue.c) != 0)
                     {
-                        l.Add(values[i][j].c.ToString("0"));
+                        row.Add(values[i][j].c.ToString("0"));
                     }
                 }
-                l.Add(comment[i]);
+                row.Add(comment[i]);
             }
 
             // Regroups each row by value kind instead of by electrode. With nv = 2 and three
@@ -173,55 +173,55 @@ namespace MEA_IT
             if (ExportPattern == ePattern.separate)
             {
                 int nv = NValues(ExportValues);
-                List<List<string>> ddd = new List<List<string>>();
+                List<List<string>> regrouped = new List<List<string>>();
                 // With no flag set, nothing is regrouped and rows hold only the label and trailing
                 // cells.
                 if (nv > 0)
                 {
-                    foreach (List<string> lll in dd)
+                    foreach (List<string> line in table)
                     {
-                        List<string> nnn = new List<string>();
-                        nnn.Add(lll[0]);
-                        int nel = (lll.Count - 2) / nv;
-                        if (nel * nv !=(lll.Count - 2) )
+                        List<string> regroupedRow = new List<string>();
+                        regroupedRow.Add(line[0]);
+                        int electrodes = (line.Count - 2) / nv;
+                        if (electrodes * nv !=(line.Count - 2) )
                         {
                             throw new Exception("Internal error 4");
                         }
                         for (int j = 0; j < nv; j++)
                         {
-                            for (int i = 0; i < nel; i++)
+                            for (int i = 0; i < electrodes; i++)
                             {
-                                nnn.Add(lll[1 + i * nv + j]);
+                                regroupedRow.Add(line[1 + i * nv + j]);
                             }
                         }
-                        nnn.Add(lll[lll.Count - 1]);
-                        ddd.Add(nnn);
+                        regroupedRow.Add(line[line.Count - 1]);
+                        regrouped.Add(regroupedRow);
                     }
-                    dd = ddd;
+                    table = regrouped;
                 }
             }
             // Transposes the table after any regrouping. Output rows are created only while
             // reading the first input row, so no later row may be longer than the first.
             if (ExportDirection == eDirection.vertical)
             {
-                List<List<string>> ddd = new List<List<string>>();
+                List<List<string>> transposed = new List<List<string>>();
                 bool first = true;
-                foreach (List<string> lll in dd)
+                foreach (List<string> line in table)
                 {
-                    for (int i = 0; i < lll.Count; i++)
+                    for (int i = 0; i < line.Count; i++)
                     {
                         if (first)
                         {
-                            List<string> ll = new List<string>();
-                            ddd.Add(ll);
+                            List<string> column = new List<string>();
+                            transposed.Add(column);
                         }
-                        ddd[i].Add(lll[i]);
+                        transposed[i].Add(line[i]);
                     }
                     first = false;
                 }
-                dd = ddd;
+                table = transposed;
             }
-            return dd;
+            return table;
         }
     }
 }
