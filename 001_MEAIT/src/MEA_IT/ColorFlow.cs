@@ -220,19 +220,19 @@ namespace MEA_IT
                             value = HighBadRange;
                             minvalue = HighGoodRange;
                         }
-                        ChangeRangeValueDlg cold = new ChangeRangeValueDlg();
-                        cold.label.Text = name;
-                        cold.unit.Text = unit;
+                        ChangeRangeValueDlg dialog = new ChangeRangeValueDlg();
+                        dialog.label.Text = name;
+                        dialog.unit.Text = unit;
                         // Bounds and value are multiplied by factor for display, and the result is
                         // divided back, so the stored limit stays unscaled. NumericUpDown rejects
                         // a Value outside Minimum..Maximum, so the current limits must already be
                         // in order and within these bounds.
-                        cold.numericUpDown.Minimum = (decimal)(minvalue * factor);
-                        cold.numericUpDown.Maximum = (decimal)(maxvalue * factor);
-                        cold.numericUpDown.Value = (decimal)(value * factor);
-                        if (cold.ShowDialog() == DialogResult.OK)
+                        dialog.numericUpDown.Minimum = (decimal)(minvalue * factor);
+                        dialog.numericUpDown.Maximum = (decimal)(maxvalue * factor);
+                        dialog.numericUpDown.Value = (decimal)(value * factor);
+                        if (dialog.ShowDialog() == DialogResult.OK)
                         {
-                            value = ((double)(cold.numericUpDown.Value)) / factor;
+                            value = ((double)(dialog.numericUpDown.Value)) / factor;
                             if (h == 0 || h == 1)
                             {
                                 LowBadRange = value;
@@ -254,7 +254,7 @@ namespace MEA_IT
                                 ValuesChanged(this, new EventArgs());
                             }
                         }
-                        cold.Dispose();
+                        dialog.Dispose();
                     }
 
                 }

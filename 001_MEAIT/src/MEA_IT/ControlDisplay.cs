@@ -79,8 +79,6 @@ namespace MEA_IT
             }
             min -= 10;
             max += 10;
-            Pen penWhite = new Pen(Color.Black);
-            penWhite.Width = 1;
             Pen pred = new Pen(Color.Red);
             pred.Width = 1;
             Pen pgreen = new Pen(Color.Green);
@@ -144,7 +142,6 @@ namespace MEA_IT
                 font.Dispose();
                 drawBrush.Dispose();
             }
-            penWhite.Dispose();
             pred.Dispose();
             pgreen.Dispose();
             pblue.Dispose();

@@ -189,17 +189,14 @@ namespace MEA_IT
                 // This equals impedance / cos(phase); 1000 Ohm at -60° gives 2000 Ohm. Near ±90°
                 // the cosine approaches zero and the result grows without bound.
                 double d = impedance * Math.Cos(Math.PI * phase / 180.0);
-                double a = impedance * Math.Sin(Math.PI * phase / 180.0);
                 double b = impedance * impedance;
-                double x = b / d;
-                return x;
+                return b / d;
             }
         }
         public double c
         {
             get
             {
-                double d = impedance * Math.Cos(Math.PI * phase / 180.0);
                 double a = impedance * Math.Sin(Math.PI * phase / 180.0);
                 double b = impedance * impedance;
                 // This equals sin(phase) / (impedance · 2πf) in farad. For 1000 Ohm at -90° and
