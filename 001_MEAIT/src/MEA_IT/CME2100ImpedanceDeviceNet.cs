@@ -213,7 +213,7 @@ namespace MEA_IT
 			if (mDevice.IsConnected())
 			{
                 this.mDevice.StopDacq();
-                this.mDevice.SetSamplerate((int)SampleRate, 1, 0);
+                this.mDevice.SetSamplerate(SampleRate, 1, 0);
                 // Serial numbers ending in 'B' carry their analog channels in the second channel
                 // slot.
                 if (this.mDevice.SerialNumber.Last() == 'B')

@@ -574,7 +574,7 @@ namespace MEA_IT
 			bool AdapterCodeValid = true;
 			// Bits 8..15 of the adapter code select the device family, and for the standard family
 			// the low two bits pick MEA60 or MEA120.
-			if ((Adaptercode & 0xFF00) == MEA_TYPE_STANDARD)
+			if ((Adaptercode & MEA_TYPE_MASK) == MEA_TYPE_STANDARD)
 			{
 				if ((Adaptercode & ADAPTER_MASK) == ADAPTER_MEA60)
 				{
@@ -602,21 +602,21 @@ namespace MEA_IT
 					AdapterCodeValid = false;
 				}
 			}
-			else if ((Adaptercode & 0xFF00) == MEA_TYPE_MEA256)
+			else if ((Adaptercode & MEA_TYPE_MASK) == MEA_TYPE_MEA256)
 			{
 				lbSerialNumber.Text += " (for MEA256)";
 				// default Parameters
 				nchannels = maxchannels;
 				MaxChannelDueToChannelOrder = 255;
 			}
-			else if ((Adaptercode & 0xFF00) == MEA_TYPE_JALTEDEX)
+			else if ((Adaptercode & MEA_TYPE_MASK) == MEA_TYPE_JALTEDEX)
 			{
 				lbSerialNumber.Text += " (for MEA32-STIM4)";
 				// default Parameters
 				nchannels = 50;
 				MaxChannelDueToChannelOrder = 49;
 			}
-			else if ((Adaptercode & 0xFF00) == MEA_TYPE_MULTIWELL_ICC)
+			else if ((Adaptercode & MEA_TYPE_MASK) == MEA_TYPE_MULTIWELL_ICC)
 			{
 				lbSerialNumber.Text += " (for Multiwell-ICC)";
 				// default Parameters
@@ -643,7 +643,7 @@ namespace MEA_IT
 					lbSerialNumber.Text += " - INVALID plate type reading";
 				}
 			}
-			else if ((Adaptercode & 0xFF00) == MEA_TYPE_ME2100)
+			else if ((Adaptercode & MEA_TYPE_MASK) == MEA_TYPE_ME2100)
 			{
 				lbSerialNumber.Text += " (for ME2100)";
 				// default Parameters
@@ -1045,7 +1045,7 @@ namespace MEA_IT
 
 			if (impedancedevice.IsConnected() && !load)
 			{
-				if ((Adaptercode & 0xFF00) == MEA_TYPE_MULTIWELL_ICC)
+				if ((Adaptercode & MEA_TYPE_MASK) == MEA_TYPE_MULTIWELL_ICC)
 				{
 					if (deviceList.Count == 0 || mdev.Connect(deviceList.GetUsbListEntry(0), DeviceInterfaceTypeNet.BRANELOR_USB_HID_INTERFACE) != 0)
 					{
@@ -1106,7 +1106,7 @@ namespace MEA_IT
 				tbLvComment.Text = "";
 				lvSortedResults.Items.Clear();
 				mMultiplexPlateCount = 1;
-				if ((Adaptercode & 0xFF00) == MEA_TYPE_MULTIWELL_ICC)
+				if ((Adaptercode & MEA_TYPE_MASK) == MEA_TYPE_MULTIWELL_ICC)
 				{
 					if (deviceList.Count > 0 && mdev.Connect(deviceList.GetUsbListEntry(0), DeviceInterfaceTypeNet.BRANELOR_USB_HID_INTERFACE) == 0)
 					{
@@ -1160,7 +1160,7 @@ namespace MEA_IT
 								}
 								else 
 								{
-									if ((Adaptercode & 0xFF00) == MEA_TYPE_MULTIWELL_ICC) // Multiwell-Plates
+									if ((Adaptercode & MEA_TYPE_MASK) == MEA_TYPE_MULTIWELL_ICC) // Multiwell-Plates
 									{
 										impedancedevice.StartMeasurement((ushort) testval);
 									}
@@ -1211,7 +1211,7 @@ namespace MEA_IT
 								}
 
 								// characterisation of atypical MEA1060 (recognized by Prog. Adapter Code)
-								if ((Adaptercode & 0xFF00) == MEA_TYPE_MULTIWELL_ICC)
+								if ((Adaptercode & MEA_TYPE_MASK) == MEA_TYPE_MULTIWELL_ICC)
 								{
 									for (i = 0; i < Vinc.Length; i++)
 									{
@@ -1268,7 +1268,7 @@ namespace MEA_IT
 									// one a quarter-period later (len/4), treating them as sine
 									// and cosine parts. This relies on the buffer holding exactly
 									// one signal period.
-									double ampl = Math.Sqrt(Math.Pow(((double)(Vinc[i % (len)]) - Offset),2) + Math.Pow(((double)(Vinc[(i + (len/4)) % len]) - Offset),2));
+									double ampl = Math.Sqrt(Math.Pow((Vinc[i % (len)] - Offset),2) + Math.Pow((Vinc[(i + (len/4)) % len] - Offset),2));
 									Amplitude = Amplitude + ampl;
 								}
 								Amplitude = Amplitude/len; // Mean sine amplitude
@@ -1288,17 +1288,17 @@ namespace MEA_IT
 										phi = k*10;
 									
 									// These phase terms use the raw tmparr values, not the centred
-									// Vinc. The phase they produce is overwritten at 1254.
-									double a = Math.Sqrt(Math.Pow((double)(tmparr[k % len]) - Offset,2) + Math.Pow((double)(tmparr[(k + (len/4)) % len]) - Offset,2));
+									// Vinc. The phase they produce is overwritten after the fit.
+									double a = Math.Sqrt(Math.Pow(tmparr[k % len] - Offset,2) + Math.Pow(tmparr[(k + (len/4)) % len] - Offset,2));
 									
-									double ph = ((double)(len/4) + (double)(k) - ((double)len * Math.Acos(((double)(tmparr[k % len]) - Offset)/a) / 2 / Math.PI));
+									double ph = ((double)(len/4) + k - (len * Math.Acos((tmparr[k % len] - Offset)/a) / 2 / Math.PI));
 									phase = phase + ph;
 								}
-								phase = phase/((double)(len/4)); //mean offset phase shift to cosine fit
+								phase = phase/(len/4); //mean offset phase shift to cosine fit
 
 								// phi is shifted back by half a buffer. Example: phi 40 with len
 								// 100 becomes -10 before it seeds the fit.
-								phi = phi - ((int)len/2);
+								phi = phi - (len/2);
 
 								FitSinFunction f = new FitSinFunction(Vinc);
 								MinimizeFunction mf = new MinimizeFunction(f);
@@ -1335,26 +1335,26 @@ namespace MEA_IT
 								// the impedance below stays finite.
 								if (mf.values[1] < 2)
 								{
-									Current = (double)(0.0001);
+									Current = 0.0001;
 								}
 								else
 								{
-									if ((Adaptercode & 0xFF00) != MEA_TYPE_ME2100)
+									if ((Adaptercode & MEA_TYPE_MASK) != MEA_TYPE_ME2100)
 									{
-										Current = (double)(5.035477225909819E-05*mf.values[1]); 
+										Current = 5.035477225909819E-05*mf.values[1]; 
 									}
 									else
 									{
-										Current = (double)(3.8147554741741054E-05*mf.values[1]); 
+										Current = 3.8147554741741054E-05*mf.values[1]; 
 									}
 								}
-								if ((Adaptercode & 0xFF00) != MEA_TYPE_ME2100)
+								if ((Adaptercode & MEA_TYPE_MASK) != MEA_TYPE_ME2100)
 								{
-									error = (double)(Current/100000); 
+									error = Current/100000; 
 								}
 								else
 								{
-									error = (double)(Current/220000); 
+									error = Current/220000; 
 								}
 								// r = 0.1 / (Current / shunt) * 1.06, where the shunt is 100000 or
 								// 220000 (ME2100). Example, non-ME2100: amplitude 1000 gives
@@ -1399,7 +1399,7 @@ namespace MEA_IT
 								if (phase < 0) phase = 0;
 								if (phase > 90) phase = 90;
 
-								double freq = (double) mImpedanceTestFrequency_Hz;
+								double freq = mImpedanceTestFrequency_Hz;
 								ImpedanceValue impValue = new ImpedanceValue(r,phase, freq);
 								Impedances.Add(impValue);
 
@@ -1633,7 +1633,7 @@ namespace MEA_IT
 						v = 1;
 					Color bordercolor = HSLColor.MixColor(goodcolor, color, (float)v);
 					// The background is a lightened copy of the border hue: lightness 0.4*L + 0.6.
-					Color backcolor = (Color) new HSLColor(((double) bordercolor.GetHue()) / 360.0, ((double) bordercolor.GetSaturation()), 0.4 * bordercolor.GetBrightness() + 0.6);
+					Color backcolor = (Color) new HSLColor(bordercolor.GetHue() / 360.0, bordercolor.GetSaturation(), 0.4 * bordercolor.GetBrightness() + 0.6);
 					MEAControl.SetColor(i, bordercolor);
 					MEAControl.SetBackgroundTextColor(i, backcolor);
 				}
@@ -1803,7 +1803,7 @@ namespace MEA_IT
 			// split it.
 			connectionString = "Data Source=" + m_sqlDataSource + ";Initial Catalog=" + m_sqlInitialCatalog + ";User ID=" + m_sqlUserId + ";Password=" + m_sqlPassword;
 
-			int NewMessNr = 0, countReader = 0, ValuesAlreadyExist = 0;
+			int NewMessNr = 0, ValuesToWrite = 0;
 			SqlDataReader reader2 = null;
 
 			try
@@ -1848,14 +1848,14 @@ namespace MEA_IT
 					///////////////////
 					// Write new Measurement to DB
 					///////////////////
-					ValuesAlreadyExist = SQL_Database.Count;
+					ValuesToWrite = SQL_Database.Count;
 					try
 					{
-						MessageBox.Show("Writing " + ValuesAlreadyExist + " new entries into SQL database.\nPlease wait.");
+						MessageBox.Show("Writing " + ValuesToWrite + " new entries into SQL database.\nPlease wait.");
 						Cursor.Current = Cursors.WaitCursor;
 						// Each row is inserted separately, without a transaction. A failure midway
 						// leaves the earlier rows written.
-						for (int insrt = 0; insrt < ValuesAlreadyExist; insrt++)
+						for (int insrt = 0; insrt < ValuesToWrite; insrt++)
 						{
 							newquery = "INSERT INTO tbImpedanz (MeaNr,Datum,Electrode,Impedanz,MessId) VALUES (@MeaNr,@Datum,@Electrode,@Impedanz,@MessId)";
 							cmd2.Dispose();
@@ -2171,7 +2171,7 @@ namespace MEA_IT
 
 			// Test frequency and amplitude are only offered for multiwell devices. The amplitude
 			// is read from and written to buffer offset 14 of the adapter.
-			if ((Adaptercode & 0xFF00) != MEA_TYPE_MULTIWELL_ICC)
+			if ((Adaptercode & MEA_TYPE_MASK) != MEA_TYPE_MULTIWELL_ICC)
 				dlg.RemoveImpedanceTestFreqPage();
 			else
 			{
@@ -2188,7 +2188,7 @@ namespace MEA_IT
 
 			dlg.ShowDialog();
 
-			if ((Adaptercode & 0xFF00) == MEA_TYPE_MULTIWELL_ICC)
+			if ((Adaptercode & MEA_TYPE_MASK) == MEA_TYPE_MULTIWELL_ICC)
 			{
 				// Frequency and amplitude are written back after the dialog closes, whether or not
 				// it was applied.
