@@ -1,5 +1,5 @@
 // Stand-in for the native half of AldaTix (the recording-file and MEA-layout library that the
-// wrapper in 002_AldaTix was written over). It can't be had, so this small replacement keeps its
+// wrapper in AldaTix was written over). It can't be had, so this small replacement keeps its
 // objects in unmanaged memory with the sizes and byte offsets the wrapper reads, reads layout
 // files and recording files in plain text formats of its own (see README.md), and answers the
 // wrapper's calls from them.
