@@ -36,7 +36,6 @@ namespace AldaTix
 		/// True only when the wrapped native chunk pointer is null. Callers should check this
 		/// before using any other member.
 		/// </summary>
-		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool IsNull()
 		{
 			return m_chunk == null;
@@ -137,7 +136,7 @@ namespace AldaTix
 		{
 		}
 
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		protected virtual void Dispose(bool disposing)
 		{
 			if (disposing)
 			{
@@ -268,7 +267,6 @@ namespace AldaTix
 		/// Returns the native result. This wrapper keeps the same event pointer, so getters read
 		/// whatever that native object now holds.
 		/// </summary>
-		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool Next()
 		{
 			var result = Native.EventNext(m_event);
@@ -293,7 +291,6 @@ namespace AldaTix
 		{
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool IsNull()
 		{
 			return m_event == null;
@@ -381,7 +378,6 @@ namespace AldaTix
 		{
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool IsNull()
 		{
 			return m_event == null;
@@ -563,7 +559,7 @@ namespace AldaTix
 		/// <summary>
 		/// true means an explicit Dispose call; false means the finalizer path.
 		/// </summary>
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		protected virtual void Dispose(bool disposing)
 		{
 			if (disposing)
 			{
@@ -948,7 +944,7 @@ namespace AldaTix
 		{
 		}
 
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		protected virtual void Dispose(bool disposing)
 		{
 			if (disposing)
 			{
@@ -1011,7 +1007,7 @@ internal class CStringTransition : IDisposable
 	{
 	}
 
-	protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+	protected virtual void Dispose(bool disposing)
 	{
 		if (disposing)
 		{
